@@ -1,0 +1,6 @@
+using UnityEngine;
+using Quadavik.Game;
+
+public class ContainerTower : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StartGameInEditor : MonoBehaviour
+{
+    [SerializeField] private Vector3 pos;
+
+    void Start ()
+    {
+        MenuManager.GetInstance.transform.position = pos;
+    }
+}
