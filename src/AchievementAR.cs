@@ -308,7 +308,7 @@ public class AchievementAR : MonoBehaviour
     /// When isUpdate is true the counter keeps the maximum seen, as for a height, otherwise value
     /// is added to it.
     /// </summary>
-    public void RecordProgress(UserData.PROGRESS key, int value, bool isUpdate = false)
+    public void RecordProgress(UserData.PROGRESS key, int value = 1, bool isUpdate = false)
     {
         if (!recordProgress.ContainsKey(key))
             recordProgress.Add(key, 0);

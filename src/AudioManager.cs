@@ -35,7 +35,7 @@ public class AudioManager : MonoBehaviour
    // BGM 타입
    public enum BGM
    {
-      Main_Day, Main_Night, Game_Day, Game_Night,
+      Main_Day, Main_Night, Game_Day, Game_Night, Inside_01, Inside_02,
       Count, None
    };
    BGM thisBGM = BGM.None;

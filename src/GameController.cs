@@ -268,6 +268,14 @@ public class GameController : MonoBehaviour
                     {
                         remainingItemTime -= Time.deltaTime;
                     }
+                    // A touch that begins over a container pushes it along the ray.
+                    if (!GD.isRayLocked && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
+                    {
+                        Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                        RaycastHit hit;
+                        if (Physics.Raycast(ray, out hit) && (selectedContainer = hit.transform.GetComponentInParent<ContainerBox>()) != null)
+                            selectedContainer.ContactToRay(hit.point, ray.direction);
+                    }
                     break;
 
                 case GameState.CLEAR:

@@ -12,7 +12,9 @@ public enum ARSTATE
 {
     Searching,
     Starting,
-    Playing
+    Playing,
+    MAIN,
+    GAME
 }
 
 /// <summary>
@@ -444,7 +446,7 @@ public class GameData
     /// Dark and rubber flags take priority; itemType only picks the item rows when both flags are
     /// false. 1 gives the good item row, 2 the bad one.
     /// </summary>
-    public Material GetMaterialToContainer(ColorType type, bool isDark, bool isRubber = false, int itemType = 0)
+    public Material GetMaterialToContainer(ColorType type, bool isDark = false, bool isRubber = false, int itemType = 0)
     {
         Material mat = null;
         int select = 0;

@@ -25,6 +25,14 @@ public class GameDataWorker : MonoBehaviour
     private void Update()
     {
         ScreenShot();
+        // The device back key goes to the round while one is showing, else to the menus.
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (GD.ArState == ARSTATE.GAME)
+                GameController.GetInstance.OnBackButton();
+            else
+                MenuManager.GetInstance.OnBackButton();
+        }
     }
 
 
@@ -57,9 +65,10 @@ public class GameDataWorker : MonoBehaviour
             string[] cutting = null;
             string[] token = { "." };
             int number = 0;
-            // The first 34 characters of each path, up to the first dot, are removed and the rest
-            // is parsed as a number; the highest number found plus one names the new file.
-            const int cutLength = 34;
+            // The 36 characters of "Data/ScreenShot/QUADAVIK_Screenshot_" are removed from each
+            // path, up to the first dot, and the rest is parsed as a number; the highest number
+            // found plus one names the new file.
+            const int cutLength = 36;
             
             for (int i = 0; i < files.Length; i++)
             {

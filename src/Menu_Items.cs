@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
 
 public class Menu_Items : MenuController
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TutorialSystem;
 
 public class StevenUI : MonoBehaviour
 {

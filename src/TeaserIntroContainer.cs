@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DarkTonic.MasterAudio;
 
 public class TeaserIntroContainer : MonoBehaviour {
     public ObjectFactory objectFactory;

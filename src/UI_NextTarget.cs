@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BGEvent;
-using BGMessaging;
 
 public class UI_NextTarget : MessageBehaviour
 {

@@ -59,6 +59,7 @@ namespace Quadavik.SaveSystem
             /// default there.
             /// </summary>
             COUNT,
+            Count = COUNT,
             Shopping
         }
         public UserData(string fileName) : base(fileName)

@@ -1,6 +1,6 @@
 using Quadavik.XmlData;
-using DG.Tweening;
 using System;
+using System.Collections;
 using UnityEngine;
 using Quadavik.Game;
 using UnityEngine.UI;
@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// In-game HUD: container box, turn markers, item slots, scores and container counters, laid out
 /// per difficulty and play mode.
 /// </summary>
-public class MenuComponent_Game : MenuController
+public class Menu_Game : MenuController
 {
 
     //Structs
@@ -172,5 +172,37 @@ public class MenuComponent_Game : MenuController
         GO_Remaining.SetActive(false);
         flowText.gameObject.SetActive(true);
         flowText.Play(currentPlayer);
+    }
+
+    public void SetItemImage(ItemType type)
+    {
+        ItemSlot(GameController.GetInstance.currentPlayer).SetItem(type, GD.GetItemSprite(type));
+    }
+
+    public void BadItemAlarm(PlayerTurn target, bool onOff)
+    {
+        ItemSlot(target).BadItemAlarm(onOff);
+    }
+
+    public void UseItemEffect(int count)
+    {
+        box.particle.Emit(count);
+    }
+
+    public void SetNextTargetColor(ColorType color)
+    {
+        SetColorType(color);
+    }
+
+    public void SwitchPlayerTurn(PlayerTurn target)
+    {
+        PlaySwitchAnimation(target);
+        StartCoroutine(ChangeMarkerLater(target));
+    }
+
+    IEnumerator ChangeMarkerLater(PlayerTurn target)
+    {
+        yield return new WaitForSeconds(1f);
+        ChangeMarkerToPlayer(target);
     }
 }
