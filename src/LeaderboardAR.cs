@@ -5,21 +5,21 @@ using GooglePlayGames.BasicApi;
 using UnityEngine.UI;
 
 /// <summary>
-/// Leaderboard ids indexed by GameData.ModeIndex, grouped by container mode with easy, normal and
-/// hard in each group, and the order must match that index.
+/// Leaderboard ids indexed by GameData.ModeIndex, grouped by difficulty with basic, explosive and
+/// mixed in each group, and the order must match that index.
 /// </summary>
 public class LEADERBOARD_KEY
 {
     public static string[] API_KEY =
     {
         "YOUR_LEADERBOARD_ID_BASIC_EASY",//basci_e
-        "YOUR_LEADERBOARD_ID_BASIC_NORMAL",//basci_n
-        "YOUR_LEADERBOARD_ID_BASIC_HARD",//basic_h
         "YOUR_LEADERBOARD_ID_EXP_EASY",//exp_e
-        "YOUR_LEADERBOARD_ID_EXP_NORMAL",//exp_n
-        "YOUR_LEADERBOARD_ID_EXP_HARD",//exp_h
         "YOUR_LEADERBOARD_ID_MIX_EASY",//mix_e
+        "YOUR_LEADERBOARD_ID_BASIC_NORMAL",//basci_n
+        "YOUR_LEADERBOARD_ID_EXP_NORMAL",//exp_n
         "YOUR_LEADERBOARD_ID_MIX_NORMAL",//mix_n
+        "YOUR_LEADERBOARD_ID_BASIC_HARD",//basic_h
+        "YOUR_LEADERBOARD_ID_EXP_HARD",//exp_h
         "YOUR_LEADERBOARD_ID_MIX_HARD",//mix_h
     };
 }
