@@ -65,5 +65,8 @@ public class ResultMobile : MonoBehaviour
         SaveDataManager.GetInstance.Save();
         if (!GD.isTutorial)
             AchievementAR.GetInstance.UpdateAchievement();
+        // The flag only spans the working out: left set, it would lock the leaderboard button
+        // for the rest of the run.
+        GD.isShowingResultMenu = false;
     }
 }
