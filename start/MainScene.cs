@@ -55,6 +55,7 @@ namespace Start
             MainUI();
             Background();
             Menus();
+            MainSceneProps.Build();
         }
 
         static GameObject Root(string name, params Type[] components) { return new GameObject(name, components); }
