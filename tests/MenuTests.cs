@@ -7,6 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The menus' own jobs, each run from the start on made input (JOBS.md J4–J6, J9, J19–J30).</summary>
+    [Collection("In this process")]
     public class MenuTests
     {
         // Round with RANDOM_SEED=1: EASY BASIC calls Red first; Cargo_0 is Red, Cargo_3 Green.

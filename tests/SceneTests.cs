@@ -2,10 +2,12 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("In this process")]
     public class SceneTests
     {
         [Fact]
@@ -90,6 +92,54 @@ namespace Game.Tests
                 Assert.Contains("Text2: Coming soon", shows[2]);
                 Assert.DoesNotContain("Error:", point + intro + resume);
             }
+        }
+    
+        /// <summary>In this process, to read what the examples' scripts change: no text shows it.</summary>
+        [Fact]
+        public void ExampleScenesThatShowNoTextAnswerTheirKeys()
+        {
+            try
+            {
+                Load("BasicExample");
+                Transform cube = UnityEngine.Host.FindAny("Cube").transform;
+                Vector3 before = cube.eulerAngles;
+                Press(KeyCode.LeftArrow);
+                Assert.NotEqual(before, cube.eulerAngles);
+
+                Load("MultiplayerBasicExample");
+                Renderer player = UnityEngine.Host.FindAny("Player1").GetComponent<Renderer>();
+                Press(KeyCode.Z);
+                Assert.Equal(Color.green, player.material.color);
+                Press(KeyCode.X);
+                Assert.Equal(Color.red, player.material.color);
+
+                Load("InterfaceMovement");
+                var manager = UnityEngine.Host.FindAny("Buttons").GetComponent<InterfaceMovement.ButtonManager>();
+                Press(KeyCode.UpArrow);
+                Assert.Equal("Button2", manager.focusedButton.name);
+                Press(KeyCode.LeftArrow);
+                Assert.Equal("Button1", manager.focusedButton.name);
+                Assert.Empty(UnityEngine.Host.errors);
+            }
+            finally
+            {
+                UnityEngine.Host.Reset();
+            }
+        }
+
+        static void Load(string scene)
+        {
+            UnityEngine.Host.Reset();
+            UnityEngine.Host.BeginScene();
+            Start.Examples.Build(scene);
+            UnityEngine.Host.EndScene();
+            UnityEngine.Host.Step();
+        }
+
+        static void Press(KeyCode key)
+        {
+            UnityEngine.Host.Key(key);
+            UnityEngine.Host.Step();
         }
     }
 }
