@@ -70,5 +70,20 @@ namespace Game.Tests
                 Assert.Contains("UI_Text: Single", output.Substring(output.IndexOf("> key Escape")));
             }
         }
+    
+        [Fact]
+        public void BackKeyPausesARoundAndLeavingItRestoresTheHarbour()
+        {
+            using (var run = new StartRun())
+            {
+                // A box landing on a truck stops and retags it: the next box no longer honks it.
+                string truck = "tap Cargo_0; exit Cargo_0 ContainerTower; collide Cargo_0 Truck1; wait 0.5; ";
+                string output = run.Run(StartRun.SingleRound + truck + "tap Cargo_1; exit Cargo_1 ContainerTower; collide Cargo_1 Truck1; wait 0.5; " +
+                    "key Escape; wait 0.5; show; click GameUI OnButtonQuit; wait 3; tap Button_Play; wait 3; " + truck);
+                Assert.Contains("Title: PAUSE", StartRun.Part(output, "key Escape", "click GameUI OnButtonQuit"));
+                Assert.Equal(2, StartRun.Part(output, "tap Cargo_0", "click GameUI OnButtonQuit").Split("play snd_Honk").Length);
+                Assert.Contains("play snd_Honk", StartRun.Part(output, "click GameUI OnButtonQuit"));
+            }
+        }
     }
 }
