@@ -40,6 +40,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CustomizeCyclesEverySkinThroughItsFiveColours()
+        {
+            using (var run = new StartRun())
+            {
+                // The hidden achievement comes once all 10 skins have shown all 5 colours.
+                string skin = string.Concat(Enumerable.Repeat("tap Button_Skin/ColliderC; ", 5));
+                string output = run.Run(StartRun.Boot + "tap Button_Customize; wait 1; " + string.Concat(Enumerable.Repeat(skin + "tap Button_Skin/ColliderR; ", 10)));
+                Assert.Contains("Hidden Achievement", output);
+            }
+        }
+
+        [Fact]
         public void AnAchievementUnlockShowsTheRatePromptOnceAndTheTrophyList()
         {
             using (var run = new StartRun())
