@@ -60,6 +60,7 @@ namespace Game.Tests
                 run.Preset("ETC_ShowTutorial,0", "Progress_GameOver,29");
                 string output = run.Run(GameOver + "click RateUs OnButtonLater; wait 0.5; show; click GameUI OnButtonQuit; wait 2; key Escape; wait 1; tap Button_Trophy; wait 1");
                 Assert.Contains("UNLOCK KEY </color> : DoItAgain", output);
+                Assert.Contains("[Play Games] achievement unlocked: " + ACHIEVEMENT_KEY.API_KEY[(int)ACHIEVEMENT.DoItAgain], output);
                 Assert.Contains("RateUsText:", output.Substring(0, output.IndexOf("> click RateUs")));
                 Assert.DoesNotContain("RateUsText:", StartRun.Part(output, "click RateUs"));
                 Assert.Contains(ACHIEVEMENT_KEY.API_KEY[(int)ACHIEVEMENT.DoItAgain] + ": 100%", StartRun.Part(output, "tap Button_Trophy"));

@@ -132,7 +132,10 @@ namespace GooglePlayGames
             if (ok)
             {
                 double old;
-                if (!Achievements.TryGetValue(achievementID, out old) || progress > old) Achievements[achievementID] = progress;
+                bool known = Achievements.TryGetValue(achievementID, out old);
+                if (!known || progress > old) Achievements[achievementID] = progress;
+                // The service's own popup when an achievement reaches 100 %.
+                if (progress >= 100 && (!known || old < 100)) Debug.Log("[Play Games] achievement unlocked: " + achievementID);
             }
             if (callback != null) callback(ok);
         }
