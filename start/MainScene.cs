@@ -46,7 +46,7 @@ namespace Start
             GameObject ar = Root("ARCoreDevice", typeof(ARSetter));
             Scene.Make("FirstPersonCamera", ar, typeof(Camera)).tag = "MainCamera";
             GameObject helper = Root("ScanHelper");
-            Scene.Add<ScanHelper>(helper, "helper", Mesh(Scene.Make("PlaceHelper", helper), "PlaceHelper").gameObject);
+            Scene.Add<ScanHelper>(helper, "helper", Scene.Mesh(Scene.Make("PlaceHelper", helper), "PlaceHelper").gameObject);
 
             EtcUI();
             ScanUI();
@@ -139,10 +139,6 @@ namespace Start
             return text;
         }
 
-        static MeshRenderer Mesh(GameObject go, string material)
-        {
-            return Scene.Add<MeshRenderer>(go, "sharedMaterial", new Material { name = material });
-        }
 
         /// <summary>The scripts that no code calls, where the scene would hold them: harbour props, the
         /// rate-us popup's label, the legacy popups, controller guides, loading and fade.</summary>
@@ -156,9 +152,9 @@ namespace Start
             Scene.Add<SpriteRenderer>(Scene.Make("BlackFade", camera), "color", new Color(0, 0, 0, 0));
 
             GameObject warehouse = Prop(harbour, "Warehouse", new Vector3(-20, 0, -10));
-            Scene.Add<HideWhenNearCamera>(warehouse, "hideTogether", new Renderer[] { Mesh(warehouse, "Warehouse"), Mesh(Scene.Make("Roof", warehouse), "WarehouseRoof") });
+            Scene.Add<HideWhenNearCamera>(warehouse, "hideTogether", new Renderer[] { Scene.Mesh(warehouse, "Warehouse"), Scene.Mesh(Scene.Make("Roof", warehouse), "WarehouseRoof") });
             GameObject beacon = Scene.Make("Beacon", Prop(harbour, "Lighthouse", new Vector3(25, 0, 25)));
-            Mesh(beacon, "LighthouseBeacon");
+            Scene.Mesh(beacon, "LighthouseBeacon");
             Scene.Add<Rotate>(beacon, "RotationVector3", new Vector3(0, 2, 0));
             GameObject chimney = Prop(harbour, "Chimney", new Vector3(-25, 0, 20));
             Scene.Add<ParticlePause>(chimney, "pauseAfter", 3f);
@@ -212,7 +208,7 @@ namespace Start
             StreetLamp[] lamps = { Lamp(harbour, "StreetLamp1", new Vector3(-10, 0, 10)), Lamp(harbour, "StreetLamp2", new Vector3(10, 0, 10)) };
             GameObject duck = Scene.Make("Duck", harbour, typeof(Collider), typeof(Rigidbody), typeof(Duck));
             duck.transform.localPosition = new Vector3(5, 0, 30);
-            Mesh(duck, "Duck");
+            Scene.Mesh(duck, "Duck");
             Scene.Add<BackgroundManager>(manager, "background", harbour.transform, "lamps", lamps);
         }
 
@@ -223,7 +219,7 @@ namespace Start
             go.layer = LayerMask.NameToLayer(layer);
             go.transform.localPosition = position;
             Scene.Add<Collider>(go, "isTrigger", trigger);
-            Mesh(go, name);
+            Scene.Mesh(go, name);
             return go;
         }
 
@@ -235,13 +231,13 @@ namespace Start
             go.transform.localPosition = position;
             Scene.Add<Rigidbody>(go, "isKinematic", true);
             GameObject whole = Scene.Make("Whole", go);
-            Mesh(whole, name);
+            Scene.Mesh(whole, name);
             GameObject pieces = Scene.Make("Pieces", go);
             for (int i = 0; i < 2; i++)
             {
                 GameObject piece = Scene.Make("Piece" + i, pieces, typeof(Collider));
                 Scene.Add<Rigidbody>(piece, "isKinematic", true);
-                Mesh(piece, name + "_Piece");
+                Scene.Mesh(piece, name + "_Piece");
             }
             pieces.SetActive(false);
             Scene.Add<DynamicDesturction>(go, "whole", whole, "pieces", pieces);
@@ -266,8 +262,8 @@ namespace Start
             lamp.transform.localPosition = position;
             Scene.Add<Rigidbody>(lamp, "isKinematic", true);
             return Scene.Add<StreetLamp>(lamp, "lampMat", new[] { new Material { name = "StreetLamp_Off" }, new Material { name = "StreetLamp_On" } },
-                "renderer_lamp", Mesh(lamp, "StreetLamp_Off"), "renderer_light1", Mesh(Scene.Make("Light1", lamp), "LampLight"),
-                "renderer_light2", Mesh(Scene.Make("Light2", lamp), "LampLight"));
+                "renderer_lamp", Scene.Mesh(lamp, "StreetLamp_Off"), "renderer_light1", Scene.Mesh(Scene.Make("Light1", lamp), "LampLight"),
+                "renderer_light2", Scene.Mesh(Scene.Make("Light2", lamp), "LampLight"));
         }
 
         // ---- the 3D menus (MenuManager.main: children 0..4) ----
@@ -325,7 +321,7 @@ namespace Start
                 "volumeBGM", Scene.Add<Slider>(Scene.Make("Slider", bgm)), "volumeSE", Scene.Add<Slider>(Scene.Make("Slider", se)), "Panel_Credit", credit);
 
             GameObject shadow = Scene.Make("ShadowPlane", manager);
-            Mesh(shadow, "ShadowPlane");
+            Scene.Mesh(shadow, "ShadowPlane");
             Scene.Add<MenuManager>(manager, "main", main, "gamePrefab", Prefabs.Game(), "shadowPlane", shadow);
         }
 
@@ -339,7 +335,7 @@ namespace Start
             b.transform.localPosition = new Vector3(x, y, 0);
             Scene.Add<Image>(Scene.Make("Image", Scene.Make("UI_Selection", b)));
             Scene.Add<Image>(Scene.Make("UI_Lock", b));
-            Mesh(Scene.Make("Container", b), "Container_" + name.Substring("Button_".Length));
+            Scene.Mesh(Scene.Make("Container", b), "Container_" + name.Substring("Button_".Length));
             if (row != NoText) Label(b, "UI_Text", row);
             if (collider) Scene.Make("Collider", b, typeof(Collider)).layer = MenuButton;
             return b;

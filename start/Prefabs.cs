@@ -49,7 +49,7 @@ namespace Start
             GameObject seagull = Scene.Make("Seagull", tutorial, typeof(Animator));
             seagull.transform.localPosition = new Vector3(-20, 20, 0);
             GameObject model = Scene.Make("SeagullModel", seagull);
-            Mesh(model, "Seagull");
+            Scene.Mesh(model, "Seagull");
             GameObject path = Scene.Make("Waypoints", tutorial);
             Vector3[] points = { new Vector3(-10, 20, 0), new Vector3(0, 20, 10), new Vector3(10, 20, 0), new Vector3(0, 20, -10) };
             Transform[] waypoints = points.Select((p, i) => { Transform t = Scene.Make("Point" + i, path).transform; t.localPosition = p; return t; }).ToArray();
@@ -74,7 +74,7 @@ namespace Start
             GameObject b = Scene.Make("Continue", parent);
             Scene.Add<Image>(Scene.Make("Image", Scene.Make("UI_Selection", b)));
             Scene.Add<Image>(Scene.Make("UI_Lock", b));
-            Mesh(Scene.Make("Container", b), "Container_Continue");
+            Scene.Mesh(Scene.Make("Container", b), "Container_Continue");
             Label("UI_Text", b, "Continue");
             Scene.Make("Collider", b, typeof(Collider)).layer = LayerMask.NameToLayer("MenuButton");
             Scene.Add<UI_ContainerButton>(b);
@@ -87,7 +87,7 @@ namespace Start
         {
             GameObject m = Scene.Make("Menu_Game", ui, typeof(CanvasGroup));
             GameObject box = Scene.Make("NextContainer", m, typeof(ParticleSystem), typeof(Light));
-            Mesh(box, "NextContainer");
+            Scene.Mesh(box, "NextContainer");
             GameObject count = Scene.Make("ContainerCount", m);
             GameObject[] modes = { Scene.Make("Mode_Easy", m), Scene.Make("Mode_Normal", m), Scene.Make("Mode_Hard_Together", m) };
             GameObject remaining = Scene.Make("Remaining", m);
@@ -210,10 +210,10 @@ namespace Start
             {
                 GameObject piece = Scene.Make("Piece" + i, broken);
                 Scene.Add<Rigidbody>(piece, "isKinematic", true);
-                return Mesh(piece, name + "_Piece");
+                return Scene.Mesh(piece, name + "_Piece");
             }).ToArray();
             Scene.Add<ContainerComponent_Broken>(broken, "renders", pieces);
-            MeshRenderer rend = Mesh(whole, name);
+            MeshRenderer rend = Scene.Mesh(whole, name);
             DynamicDesturction destruction = Scene.Add<DynamicDesturction>(part, "whole", whole, "pieces", broken);
             if (gasTank) Scene.Add<GasContainer>(part, "bomb", part.transform, "contanier", rend);
             return Scene.Add<ContainerComponent>(part, "rend", rend, "broken", destruction);
@@ -237,16 +237,12 @@ namespace Start
         static GameObject ItemBox(string name)
         {
             var box = new GameObject(name, typeof(ItemBox));
-            Mesh(box, name);
+            Scene.Mesh(box, name);
             return Host.MakePrefab(box);
         }
 
         // ---- helpers ----
 
-        static MeshRenderer Mesh(GameObject go, string material)
-        {
-            return Scene.Add<MeshRenderer>(go, "sharedMaterial", new Material { name = material });
-        }
 
         static Text Label(string name, GameObject parent, string text = "")
         {

@@ -24,6 +24,12 @@ namespace Start
             return c;
         }
 
+        /// <summary>A mesh drawn with a material of this name.</summary>
+        public static MeshRenderer Mesh(GameObject go, string material)
+        {
+            return Add<MeshRenderer>(go, "sharedMaterial", new Material { name = material });
+        }
+
         /// <summary>Sets a field or property by name, private ones and base classes' included.</summary>
         public static void Set(object target, string name, object value)
         {
