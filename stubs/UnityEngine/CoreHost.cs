@@ -236,11 +236,16 @@ namespace UnityEngine
         public static bool QuitRequested { get { return quitRequested; } }
 
         /// <summary>Script Execution Order: these types (and their subclasses) run first, in this order.</summary>
-        public static void SetExecutionOrder(params Type[] order) { executionOrder = order; }
+        public static void SetExecutionOrder(params Type[] order) { executionOrder = order; orders.Clear(); }
+        static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
         static int Order(Component c)
         {
-            int i = Array.FindIndex(executionOrder, t => t.IsInstanceOfType(c));
-            return i < 0 ? executionOrder.Length : i;
+            if (!orders.TryGetValue(c.GetType(), out int order))
+            {
+                int i = Array.FindIndex(executionOrder, t => t.IsInstanceOfType(c));
+                orders[c.GetType()] = order = i < 0 ? executionOrder.Length : i;
+            }
+            return order;
         }
 
         /// <summary>Objects created between BeginScene and EndScene are loaded together, as a scene is:
@@ -398,10 +403,15 @@ namespace UnityEngine
             try { return m.Invoke(mb, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
         }
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static void Call(MonoBehaviour mb, string message)
         {
-            MethodInfo m = FindMethod(mb.GetType(), message, null, false);
-            if (m != null && m.GetParameters().Length == 0) Run(mb, m, null);
+            if (!messages.TryGetValue((mb.GetType(), message), out MethodInfo m))
+            {
+                m = FindMethod(mb.GetType(), message, null, false);
+                messages[(mb.GetType(), message)] = m = m != null && m.GetParameters().Length == 0 ? m : null;
+            }
+            if (m != null) Run(mb, m, null);
         }
         internal static object Invoke(MonoBehaviour mb, string method, object value, bool anyArg)
         {
