@@ -47,7 +47,7 @@ namespace Start
         static GameObject Cube(string name, GameObject parent = null)
         {
             GameObject go = parent == null ? Make(name) : Scene.Make(name, parent);
-            Scene.Add<MeshRenderer>(go, "sharedMaterial", new Material { name = name });
+            Scene.Mesh(go, name);
             return go;
         }
 
@@ -96,9 +96,7 @@ namespace Start
         static void Teaser()
         {
             Host.SetExecutionOrder(typeof(GameDataWorker), typeof(MessageManager));
-            GameObject sound = Host.MakePrefab(Make("ONSP_AudioSource", typeof(AudioSource)));
-            Scene.Add<SoundEffect>(sound, "audioSource", sound.GetComponent<AudioSource>());
-            Resources.Register("ONSP_AudioSource", sound);
+            Prefabs.RegisterAudioSource();
 
             GameObject fx = Make("ObjectFactory");
             Prefabs.SetObjectFactory(factory = Scene.Add<ObjectFactory>(fx));

@@ -68,10 +68,7 @@ namespace Start
             var bgms = Enumerable.Range(0, (int)AudioManager.BGM.Count).Select(i => new AudioClip { name = ((AudioManager.BGM)i).ToString() }).ToList();
             Scene.Add<AudioManager>(go, "BGMs", bgms, "myAudio", Scene.Make("BGM", go, typeof(AudioSource)).GetComponent<AudioSource>(),
                 "gearSource", Scene.Add<AudioSource>(Scene.Make("Gear", go), "loop", true), "storage", Scene.Make("Storage", go).transform);
-
-            var source = new GameObject("ONSP_AudioSource", typeof(AudioSource));
-            Scene.Add<SoundEffect>(source, "audioSource", source.GetComponent<AudioSource>());
-            Resources.Register("ONSP_AudioSource", Host.MakePrefab(source));
+            Prefabs.RegisterAudioSource();
         }
 
         // ---- uGUI ----

@@ -15,6 +15,14 @@ namespace Start
     {
         static readonly string[] ColorNames = { "Red", "Blue", "Green", "Yellow", "Purple", "DarkGray", "GreyBrown", "Grey" };
 
+        /// <summary>The pooled sound source AudioManager loads as "ONSP_AudioSource".</summary>
+        public static void RegisterAudioSource()
+        {
+            var source = new GameObject("ONSP_AudioSource", typeof(AudioSource));
+            Scene.Add<SoundEffect>(source, "audioSource", source.GetComponent<AudioSource>());
+            Resources.Register("ONSP_AudioSource", Host.MakePrefab(source));
+        }
+
         // ---- the game prefab (MenuManager.gamePrefab) ----
 
         public static GameObject Game()
