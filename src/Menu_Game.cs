@@ -205,4 +205,11 @@ public class Menu_Game : MenuController
         yield return new WaitForSeconds(1f);
         ChangeMarkerToPlayer(target);
     }
+
+    // A pause hides the HUD and stops ChangeMarkerLater: the pending switch ends when it comes back.
+    void OnEnable()
+    {
+        if (flowText.gameObject.activeSelf)
+            ChangeMarkerToPlayer(GameController.GetInstance.currentPlayer);
+    }
 }

@@ -1,3 +1,4 @@
+using Quadavik.Game;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -43,10 +44,11 @@ public class ResultMobile : MonoBehaviour
 
         if (GD.isTogether)
         {
-            // The player with more drops takes the round's point; a tie gives none.
-            if (SystemValues.localMulti.countP1 > SystemValues.localMulti.countP2)
+            // A round that ends without a clear is lost by the player whose turn it was, so the
+            // other takes the point. On a clear the player with more drops takes it; a tie gives none.
+            if (isClear ? SystemValues.localMulti.countP1 > SystemValues.localMulti.countP2 : GC.currentPlayer == PlayerTurn.P2)
                 SystemValues.localMulti.pointP1++;
-            else if (SystemValues.localMulti.countP2 > SystemValues.localMulti.countP1)
+            else if (!isClear || SystemValues.localMulti.countP2 > SystemValues.localMulti.countP1)
                 SystemValues.localMulti.pointP2++;
             ui_PointP1.text = SystemValues.localMulti.pointP1.ToString();
             ui_PointP2.text = SystemValues.localMulti.pointP2.ToString();

@@ -194,20 +194,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TwoPlayersPayTenCoinsAndTakeTurns()
+        public void TwoPlayersPayTenCoinsTakeTurnsAndTheLoserOfARoundGivesThePoint()
         {
             using (var run = new StartRun())
             {
-                // With RANDOM_SEED=1 the round calls Red (Cargo_0), then Blue (Cargo_1).
+                // With RANDOM_SEED=1 the round calls Red (Cargo_0), Blue (Cargo_1), Green (Cargo_3); P2 then drops
+                // the blue Cargo_4 and loses. In the rematch P1's first box, Cargo_4, is the wrong colour.
                 string output = run.Run(StartRun.Boot + "tap Button_Multi; wait 1; tap Button_Container/ColliderR; wait 0.2; tap Button_Mode/ColliderR; wait 0.2; show; " +
                     "tap Button_Container/ColliderL; wait 0.2; tap Button_Mode/ColliderL; wait 0.2; tap Menu_Multiplayer/Button_Play; wait 3; " +
-                    StartRun.Drop("Cargo_0") + "show; wait 2; " + StartRun.Drop("Cargo_1") + "show");
+                    StartRun.Drop("Cargo_0") + "show; wait 2; " + StartRun.Drop("Cargo_1") + "show; click GameUI OnButtonPause; click GameUI OnButtonResume; wait 0.1; show; " +
+                    StartRun.Drop("Cargo_3") + "wait 1; " + StartRun.Drop("Cargo_4") + "wait 1; show; click GameUI OnButtonRetry; wait 3; " + StartRun.Drop("Cargo_4") + "wait 1; show");
                 string arrows = StartRun.Part(output, "tap Button_Container/ColliderR", "tap Button_Container/ColliderL");
                 Assert.Contains("StageModeName: Explosive", arrows);
                 Assert.Contains("Mode_Normal: Normal", arrows);
                 Assert.Contains("FlowText:   <<   <<   << ", StartRun.Part(output, "tap Cargo_0", "tap Cargo_1"));
-                Assert.Contains("FlowText:  >>   >>   >>  ", StartRun.Part(output, "tap Cargo_1"));
-                Assert.Equal("90", run.Save()["ETC_Coin"]);
+                Assert.Contains("FlowText:  >>   >>   >>  ", StartRun.Part(output, "tap Cargo_1", "click GameUI OnButtonPause"));
+                // A pause during the switch: back in the round, the marker has moved and the arrows are gone.
+                Assert.DoesNotContain("FlowText", StartRun.Part(output, "click GameUI OnButtonResume", "tap Cargo_3"));
+                string first = StartRun.Part(output, "tap Cargo_4", "click GameUI OnButtonRetry");
+                Assert.Contains("Result_PointP1: 1", first);
+                Assert.Contains("Result_PointP2: 0", first);
+                string rematch = StartRun.Part(output, "click GameUI OnButtonRetry");
+                Assert.Contains("Result_PointP1: 1", rematch);
+                Assert.Contains("Result_PointP2: 1", rematch);
+                // 100 coins, less 10 for each round, plus a coin for each of the first round's three good drops.
+                Assert.Equal("83", run.Save()["ETC_Coin"]);
             }
         }
 

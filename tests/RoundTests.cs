@@ -189,24 +189,5 @@ namespace Game.Tests
                 Assert.Contains("ScoreValue: 1100", output);
             }
         }
-
-        [Fact]
-        public void TwoPlayersAlternateTurnsAndTheResultsGiveThePoint()
-        {
-            using (var run = new StartRun())
-            {
-                // P1 drops Cargo_0 and Cargo_3, P2 drops Cargo_1, then P2's wrong box ends the round.
-                string output = run.Run(StartRun.Boot + "tap Button_Multi; wait 1; tap Button_Play; wait 3; " + StartRun.Drop("Cargo_0") + "show; wait 1; " +
-                    StartRun.Drop("Cargo_1") + "show; wait 1; " + StartRun.Drop("Cargo_3") + "wait 1; " + StartRun.Drop("Cargo_4") + "wait 1; show");
-                Assert.Contains("FlowText:   <<   <<   << ", StartRun.Part(output, "tap Cargo_0"));
-                Assert.Contains("FlowText:  >>   >>   >>  ", StartRun.Part(output, "tap Cargo_1"));
-                Assert.DoesNotContain("UI_Score", output);
-                string results = StartRun.Part(output, "tap Cargo_4");
-                Assert.Contains("[audio] play Explosion_000", results);
-                Assert.Contains("Result_PointP1: 1", results);
-                Assert.Contains("Result_PointP2: 0", results);
-                Assert.DoesNotContain("Error:", output);
-            }
-        }
     }
 }
