@@ -50,6 +50,7 @@ namespace Start
                 case "collide": Host.Collide(Find(w[1]), Find(w[2])); break;
                 case "enter": case "exit": Host.Trigger(Find(w[1]), Find(w[2]), w[0] == "enter"); break;
                 case "show": Show(); return;
+                case "look": Look(Find(w[1])); return;
                 default: Console.WriteLine("unknown command: " + w[0]); return;
             }
             Host.Step();
@@ -82,6 +83,12 @@ namespace Start
         static object Convert(string arg, Type type)
         {
             return type.IsEnum ? Enum.Parse(type, arg) : System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Prints the materials that the renderers of NAME and its active children show.</summary>
+        static void Look(GameObject go)
+        {
+            if (go != null) Console.WriteLine(go.name + ": " + string.Join(", ", go.GetComponentsInChildren<Renderer>().Select(r => r.sharedMaterial == null ? "none" : r.sharedMaterial.name)));
         }
 
         /// <summary>Prints each active text on screen: object name and text.</summary>

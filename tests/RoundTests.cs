@@ -18,9 +18,12 @@ namespace Game.Tests
             using (var run = new StartRun())
             {
                 // Landing while still inside the tower's trigger does not count.
-                string output = run.Run(StartRun.SingleRound + "collide Cargo_0 Ground; show; " + StartRun.Drop("Cargo_0") + "show; " + StartRun.Drop("Cargo_1") + "show");
+                string output = run.Run(StartRun.SingleRound + "collide Cargo_0 Ground; show; look NextContainer; " + StartRun.Drop("Cargo_0") + "show; look NextContainer; " +
+                    StartRun.Drop("Cargo_1") + "show");
                 Assert.Contains("UI_ConCount: 0 / 30", StartRun.Part(output, "collide Cargo_0 Ground"));
+                Assert.Contains("NextContainer: ContainerRed", StartRun.Part(output, "collide Cargo_0 Ground", "tap Cargo_0"));
                 string first = StartRun.Part(output, "tap Cargo_0");
+                Assert.Contains("NextContainer: ContainerBlue", StartRun.Part(output, "tap Cargo_0", "tap Cargo_1"));
                 Assert.Contains("[audio] play snd_PushLv2", first);
                 Assert.Contains("UI_Score: 1100", first);
                 Assert.Contains("UI_ConCount: 1 / 30", first);
