@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -83,6 +84,17 @@ namespace Game.Tests
                 Assert.Contains("Title: PAUSE", StartRun.Part(output, "key Escape", "click GameUI OnButtonQuit"));
                 Assert.Equal(2, StartRun.Part(output, "tap Cargo_0", "click GameUI OnButtonQuit").Split("play snd_Honk").Length);
                 Assert.Contains("play snd_Honk", StartRun.Part(output, "click GameUI OnButtonQuit"));
+            }
+        }
+
+        [Fact]
+        public void EachScreenshotKeyWritesTheNextNumberedFile()
+        {
+            using (var run = new StartRun())
+            {
+                run.Run(StartRun.Boot + "key F12; wait 0.5; key F12; wait 0.5");
+                Assert.Equal(new[] { "QUADAVIK_Screenshot_1.png", "QUADAVIK_Screenshot_2.png" },
+                    Directory.GetFiles(Path.Combine(run.DataPath, "Data", "ScreenShot")).Select(Path.GetFileName).OrderBy(f => f));
             }
         }
     }

@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Runs the start (the game's host) as its own process, as `dotnet run --project start` does,
-    /// with host event lines on standard input and its own save folder.
+    /// with host event lines on standard input and its own save folder as save and working folder.
     /// </summary>
     public sealed class StartRun : IDisposable
     {
@@ -23,6 +23,7 @@ namespace Game.Tests
             var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Start.dll") + (scene == null ? "" : " " + scene))
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+                WorkingDirectory = DataPath,
             };
             info.Environment["PERSISTENT_DATA_PATH"] = DataPath;
             info.Environment["RANDOM_SEED"] = "1";

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: renderers, assets (Material, Sprite, Font, AudioClip, TextAsset, Mesh,
 // PhysicMaterial), audio, particles, lights, animation, camera, rigidbody, collider, text mesh, canvas,
 // and the settings/screen/gizmo statics. Presentation is stored fields and no-ops; nothing is drawn,
-// played or simulated. Renderer.material hands out a per-renderer " (Instance)" copy, as Unity does.
+// played or simulated, and a screenshot is a blank file. Renderer.material hands out a per-renderer
+// " (Instance)" copy, as Unity does.
 using System;
 using System.Linq;
 
@@ -187,7 +188,8 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        public static void CaptureScreenshot(string filename) { }
+        // Nothing is rendered: the shot is a blank placeholder file at the path (relative to the working directory).
+        public static void CaptureScreenshot(string filename) { System.IO.File.WriteAllBytes(filename, new byte[0]); }
     }
 
     public static class Gizmos
