@@ -74,6 +74,16 @@ public class BackgroundManager : MonoBehaviour
         }
         foreach (splineMove truck in background.GetComponentsInChildren<splineMove>())
             truck.StartMove();
+        // A broken lamp ignores every call for good: a new StreetLamp takes over its parts.
+        for (int i = 0; i < lamps.Length; i++)
+        {
+            StreetLamp broken = lamps[i], lamp = lamps[i] = broken.gameObject.AddComponent<StreetLamp>();
+            lamp.lampMat = broken.lampMat;
+            lamp.renderer_lamp = broken.renderer_lamp;
+            lamp.renderer_light1 = broken.renderer_light1;
+            lamp.renderer_light2 = broken.renderer_light2;
+            Destroy(broken);
+        }
     }
 
     /// <summary>

@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 // 게임 오브젝트에 컴포넌트로 부착되어 게임 시작에 관여합니다.
 public class GameController : MonoBehaviour
@@ -268,8 +269,9 @@ public class GameController : MonoBehaviour
                     {
                         remainingItemTime -= Time.deltaTime;
                     }
-                    // A touch that begins over a container pushes it along the ray.
-                    if (!GD.isRayLocked && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
+                    // A touch that begins over a container pushes it along the ray; touches over
+                    // Unity UI (finger 0) stay with the UI.
+                    if (!GD.isRayLocked && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && !EventSystem.current.IsPointerOverGameObject(0))
                     {
                         Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
                         RaycastHit hit;

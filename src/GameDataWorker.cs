@@ -25,14 +25,6 @@ public class GameDataWorker : MonoBehaviour
     private void Update()
     {
         ScreenShot();
-        // The device back key goes to the round while one is showing, else to the menus.
-        if (Input.GetKeyDown(KeyCode.Escape))
-        {
-            if (GD.ArState == ARSTATE.GAME)
-                GameController.GetInstance.OnBackButton();
-            else
-                MenuManager.GetInstance.OnBackButton();
-        }
     }
 
 

@@ -96,6 +96,18 @@ public class MenuManager : MonoBehaviour
         Invoke("SetObjectFactory", 1);
     }
 
+    void Update()
+    {
+        // The device back key goes to the round while one is showing, else to the menus.
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (GD.ArState == ARSTATE.GAME)
+                GameController.GetInstance.OnBackButton();
+            else
+                OnBackButton();
+        }
+    }
+
     void OnEnable()
     {
         // Polling in onBeforeRender reads touches once per rendered frame, also while this

@@ -357,7 +357,7 @@ namespace Start
         {
             GameObject b = Button(menu, "Button_Stage" + i, (i % 3 - 1) * 8, 18 - i / 3 * 8, NoText);
             return Scene.Add<UI_ModeButton>(b, "menuContainers", b.transform.Find("Container").GetComponent<MeshRenderer>(),
-                "sineRotate", Scene.Add<BGFX_sineRotate>(b), "UI_Lock", b.transform.Find("UI_Lock").GetComponent<Image>(), "tex_Level", Label(b, "UI_Level"));
+                "sineRotate", Scene.Add<BGFX_sineRotate>(b, "waveSpeed", 5f, "waveAmplitude", 15f), "UI_Lock", b.transform.Find("UI_Lock").GetComponent<Image>(), "tex_Level", Label(b, "UI_Level"));
         }
 
         /// <summary>The stage info panel (Menu_Stage) of the single-play or multiplayer menu.</summary>

@@ -141,7 +141,8 @@ namespace Start
         static UI_ItemSlot ItemSlot(string name, GameObject parent)
         {
             GameObject slot = Scene.Make(name, parent);
-            GameObject icon = Scene.Make("Icon", slot, typeof(Image), typeof(BGFX_sineRotate));
+            GameObject icon = Scene.Make("Icon", slot, typeof(Image));
+            Scene.Add<BGFX_sineRotate>(icon, "waveSpeed", 5f, "waveAmplitude", 15f);
             GameObject alarm = Scene.Make("AlarmLight", slot, typeof(Light));
             alarm.GetComponent<Light>().enabled = false;
             return Scene.Add<UI_ItemSlot>(slot, "UI_Image", icon.GetComponent<Image>(), "UI_Text", Label(name + "_Name", slot), "UI_Text2", Label(name + "_Info", slot),
