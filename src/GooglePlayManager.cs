@@ -1,5 +1,8 @@
 using System;
+using System.Text;
 using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 
 /// <summary>
@@ -16,11 +19,21 @@ public static class GooglePlayManager
     {
         if (!Social.localUser.authenticated)
             return;
-        PlayGamesPlatform.Instance.SaveGameData(saveName, data, (success) => Debug.Log("Save to cloud : " + success));
+        Open((status, game) =>
+        {
+            if (status != SavedGameRequestStatus.Success)
+            {
+                Debug.Log("Save to cloud : False");
+                return;
+            }
+            PlayGamesPlatform.Instance.SavedGame.CommitUpdate(game, new SavedGameMetadataUpdate.Builder().Build(), Encoding.UTF8.GetBytes(data),
+                (written, metadata) => Debug.Log("Save to cloud : " + (written == SavedGameRequestStatus.Success)));
+        });
     }
 
     /// <summary>
-    /// The callback is always invoked, with false and null when there is nothing or no sign-in.
+    /// The callback is always invoked, with false and null when a request fails or no one is signed in,
+    /// and with "" when nothing was saved yet.
     /// </summary>
     public static void LoadFromCloud(Action<bool, string> callback)
     {
@@ -29,6 +42,26 @@ public static class GooglePlayManager
             callback(false, null);
             return;
         }
-        PlayGamesPlatform.Instance.LoadGameData(saveName, callback);
+        Open((status, game) =>
+        {
+            if (status != SavedGameRequestStatus.Success)
+            {
+                callback(false, null);
+                return;
+            }
+            PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(game, (read, bytes) =>
+            {
+                if (read == SavedGameRequestStatus.Success)
+                    callback(true, Encoding.UTF8.GetString(bytes));
+                else
+                    callback(false, null);
+            });
+        });
+    }
+
+    static void Open(Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+    {
+        PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution(saveName, DataSource.ReadCacheOrNetwork,
+            ConflictResolutionStrategy.UseLongestPlaytime, callback);
     }
 }

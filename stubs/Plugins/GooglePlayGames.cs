@@ -1,8 +1,8 @@
 // Stand-in for the Google Play Games plug-in and Unity's Social API: a sign-in stand-in.
 // A local player signs in (Authenticate calls back true). Reported scores and achievement progress
 // are kept in memory (PlayGamesPlatform.Scores / Achievements) and answered with success; the
-// Show...UI calls print what was reported. Saved games are kept in a file in the persistent data
-// folder: "<persistentDataPath>/cloud_<playerId>_<name>.txt".
+// Show...UI calls print what was reported. The saved-game client keeps each saved game in a file in
+// the persistent data folder: "<persistentDataPath>/cloud_<playerId>_<name>.txt".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,14 +50,14 @@ namespace GooglePlayGames.BasicApi
 {
     public enum UIStatus { Valid = 1, InternalError = -2, NotAuthorized = -3 }
 
+    public enum DataSource { ReadCacheOrNetwork }
+
     public class PlayGamesClientConfiguration
     {
-        public bool savedGames;
-
         public class Builder
         {
             readonly PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
-            public Builder EnableSavedGames() { config.savedGames = true; return this; }
+            public Builder EnableSavedGames() { return this; }
             public Builder RequestEmail() { return this; }
             public Builder RequestServerAuthCode(bool forceRefresh) { return this; }
             public Builder RequestIdToken() { return this; }
@@ -66,9 +66,39 @@ namespace GooglePlayGames.BasicApi
     }
 }
 
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3 }
+
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
+
+    public interface ISavedGameMetadata
+    {
+        string Filename { get; }
+    }
+
+    public struct SavedGameMetadataUpdate
+    {
+        public class Builder
+        {
+            public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate(); }
+        }
+    }
+
+    public interface ISavedGameClient
+    {
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+    }
+}
+
 namespace GooglePlayGames
 {
     using GooglePlayGames.BasicApi;
+    using GooglePlayGames.BasicApi.SavedGame;
     using UnityEngine;
 
     public class PlayGamesLocalUser : ILocalUser
@@ -165,27 +195,48 @@ namespace GooglePlayGames
             if (callback != null) callback(user.authenticated ? UIStatus.Valid : UIStatus.NotAuthorized);
         }
 
-        // Saved games (stand-in members; the real SavedGame client is not copied): one file per
-        // player and save name in the persistent data folder. Both answer false when not signed in.
-        string SavePath(string name)
+        public ISavedGameClient SavedGame { get; }
+
+        PlayGamesPlatform() { SavedGame = new FileSavedGameClient(user); }
+    }
+
+    /// <summary>
+    /// The saved-game client: one file per player and save name in the persistent data folder. A
+    /// saved game that was never written opens empty; every request fails while nobody is signed in.
+    /// </summary>
+    class FileSavedGameClient : ISavedGameClient
+    {
+        class Metadata : ISavedGameMetadata { public string Filename { get; set; } }
+
+        readonly PlayGamesLocalUser user;
+
+        public FileSavedGameClient(PlayGamesLocalUser user) { this.user = user; }
+
+        string PathOf(ISavedGameMetadata metadata)
         {
-            return Path.Combine(Application.persistentDataPath, "cloud_" + user.id + "_" + name + ".txt");
+            return Path.Combine(Application.persistentDataPath, "cloud_" + user.id + "_" + metadata.Filename + ".txt");
         }
 
-        public void SaveGameData(string name, string data, Action<bool> callback)
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            bool ok = user.authenticated;
-            if (ok) File.WriteAllText(SavePath(name), data ?? "");
-            if (callback != null) callback(ok);
+            if (!user.authenticated) callback(SavedGameRequestStatus.AuthenticationError, null);
+            else callback(SavedGameRequestStatus.Success, new Metadata { Filename = filename });
         }
 
-        /// <summary>Calls back (true, data); data is "" when nothing was saved under that name yet.</summary>
-        public void LoadGameData(string name, Action<bool, string> callback)
+        public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
-            if (!user.authenticated) { if (callback != null) callback(false, null); return; }
-            string path = SavePath(name);
-            string data = File.Exists(path) ? File.ReadAllText(path) : "";
-            if (callback != null) callback(true, data);
+            if (!user.authenticated) { completedCallback(SavedGameRequestStatus.AuthenticationError, null); return; }
+            string path = PathOf(metadata);
+            completedCallback(SavedGameRequestStatus.Success, File.Exists(path) ? File.ReadAllBytes(path) : new byte[0]);
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            if (!user.authenticated) { callback(SavedGameRequestStatus.AuthenticationError, null); return; }
+            File.WriteAllBytes(PathOf(metadata), updatedBinaryData);
+            callback(SavedGameRequestStatus.Success, metadata);
         }
     }
 }
