@@ -60,7 +60,6 @@ public class ARSetter : MonoBehaviour
 
         if (before == null)
         {
-            GD.ArState = ARSTATE.Playing;
             MenuManager.GetInstance.StartMenu();
             return;
         }

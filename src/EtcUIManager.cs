@@ -56,7 +56,6 @@ public class EtcUIManager : UIManager
         gotCoin.SetActive(true);
         MessageManager.GetInstance.SendToListeners(new StandardMessage(gameObject, "UserCoinAni", coin.ToString()));
         GameData.GetInstance.userCoin += coin;
-        SaveDataManager.GetInstance.Save();
         StartCoroutine(HideGotCoin());
         if (callback != null)
             callback(true);

@@ -22,7 +22,6 @@ public class ResultMobile : MonoBehaviour
         GameData GD = GameData.GetInstance;
         GameController GC = GameController.GetInstance;
         GC.isEndAllGames = true;
-        GD.isShowingResultMenu = true;
 
         if (isClear && !GD.isTutorial)
         {
@@ -67,8 +66,5 @@ public class ResultMobile : MonoBehaviour
         SaveDataManager.GetInstance.Save();
         if (!GD.isTutorial)
             AchievementAR.GetInstance.UpdateAchievement();
-        // The flag only spans the working out: left set, it would lock the leaderboard button
-        // for the rest of the run.
-        GD.isShowingResultMenu = false;
     }
 }

@@ -63,16 +63,18 @@ namespace Start
             return go;
         }
 
-        /// <summary>A uGUI button's onClick: calls METHOD(ARG) on the first component of NAME that has it.</summary>
+        /// <summary>A uGUI button's onClick: calls the public METHOD(ARG) on the first component of NAME that has it.</summary>
         static void Click(GameObject go, string method, string arg)
         {
             if (go == null) return;
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             {
-                MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
                 if (m == null) continue;
-                object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+                object[] args;
+                try { args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) }; }
+                catch (Exception e) { Console.WriteLine("cannot pass " + arg + " to " + method + ": " + e.Message); return; }
                 try { m.Invoke(mb, args); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                 return;

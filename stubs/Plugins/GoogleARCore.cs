@@ -1,5 +1,5 @@
 // Stand-in for the Google ARCore plug-in: a device stand-in. The session runs from the first time
-// the game asks about it (Session.Status, Session.GetTrackables, Frame.Raycast). While it runs it
+// the game asks about it (Session.GetTrackables, Frame.Raycast). While it runs it
 // tracks ONE table-top plane centred at (0, 0, 1) that grows frame by frame (extent = 0.05 m per
 // frame since the session started, capped at 1.5 m), answers every ray (e.g. from the screen centre)
 // with a hit at the plane's centre once the plane exists, and makes anchors at a pose (a new
@@ -10,10 +10,6 @@ using UnityEngine;
 
 namespace GoogleARCore
 {
-    public enum SessionStatus { None, Initializing, Tracking }
-    public enum TrackingState { Tracking, Paused, Stopped }
-    public enum TrackableQueryFilter { All, New }
-
     [Flags]
     public enum TrackableHitFlags
     {
@@ -30,29 +26,22 @@ namespace GoogleARCore
 
     public abstract class Trackable
     {
-        public abstract TrackingState TrackingState { get; }
         public Anchor CreateAnchor(Pose pose) { return Session.CreateAnchor(pose, this); }
     }
 
     public class DetectedPlane : Trackable
     {
         internal DetectedPlane() { }
-        public override TrackingState TrackingState { get { return Session.PlaneExtent() > 0f ? TrackingState.Tracking : TrackingState.Paused; } }
         public Pose CenterPose { get { return new Pose(new Vector3(0f, 0f, 1f), Quaternion.identity); } }
         public float ExtentX { get { return Session.PlaneExtent(); } }
         public float ExtentZ { get { return Session.PlaneExtent(); } }
     }
 
-    public class Anchor : MonoBehaviour
-    {
-        public TrackingState TrackingState { get { return TrackingState.Tracking; } }
-    }
+    public class Anchor : MonoBehaviour { }
 
     public struct TrackableHit
     {
         public Pose Pose { get; internal set; }
-        public float Distance { get; internal set; }
-        public TrackableHitFlags Flags { get; internal set; }
         public Trackable Trackable { get; internal set; }
     }
 
@@ -71,14 +60,10 @@ namespace GoogleARCore
 
         internal static float PlaneExtent() { return Mathf.Min(GrowthPerFrame * FramesRunning(), MaxExtent); }
 
-        public static SessionStatus Status { get { FramesRunning(); return SessionStatus.Tracking; } }
-
-        public static void GetTrackables<T>(List<T> trackables, TrackableQueryFilter filter = TrackableQueryFilter.All) where T : Trackable
+        public static void GetTrackables<T>(List<T> trackables) where T : Trackable
         {
             trackables.Clear();
-            int frames = FramesRunning();
-            bool show = filter == TrackableQueryFilter.New ? frames == 1 : frames >= 1;
-            if (show && plane is T) trackables.Add((T)(Trackable)plane);
+            if (FramesRunning() >= 1 && plane is T) trackables.Add((T)(Trackable)plane);
         }
 
         public static Anchor CreateAnchor(Pose pose, Trackable trackable = null)
@@ -102,8 +87,6 @@ namespace GoogleARCore
             if ((filter & planeFlags) == 0 || Session.PlaneExtent() <= 0f) return false;
             DetectedPlane plane = Session.Plane;
             hitResult.Pose = plane.CenterPose;
-            hitResult.Distance = 1f;
-            hitResult.Flags = filter & planeFlags;
             hitResult.Trackable = plane;
             return true;
         }

@@ -13,16 +13,10 @@ namespace SWS
         public Transform[] waypoints = new Transform[0];
         public List<UnityEvent> events = new List<UnityEvent>();
         public float speed = 5f;
-        public bool onStart;
         public int currentPoint;
 
         bool moving, paused;
         float pauseLeft; // seconds left of a timed Pause; < 0 when paused until Resume
-
-        void Start()
-        {
-            if (onStart) StartMove();
-        }
 
         public void StartMove()
         {

@@ -102,7 +102,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     // ---- Audio, particles, animation ----
@@ -157,9 +156,7 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public float drag { get; set; }
-        public float mass { get; set; } = 1f;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f) { }
     }
@@ -175,9 +172,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level;
-        public static void SetQualityLevel(int index) { level = index; }
-        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class Screen

@@ -60,7 +60,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime { get { return frameTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return frameTime; } }
         public static float time { get; internal set; }
         public static float unscaledTime { get { return frameCount * frameTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -91,17 +90,13 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool anyKeyDown { get { return keysDown.Count > 0 || touches.Count > 0; } }
-        public static bool GetMouseButtonDown(int button) { return touches.Count > 0 && button == 0; }
-        public static Vector3 mousePosition { get { return touches.Count > 0 ? (Vector3)touches[0].position : Vector3.zero; } }
     }
 
     public struct LayerMask
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "MenuButton", "MenuArrow", "GroundFixed" };
         public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
     }
 
     public struct RaycastHit
@@ -123,7 +118,6 @@ namespace UnityEngine
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.GetComponent<Rigidbody>(); } }
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public static class Physics
@@ -154,10 +148,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Host.errors.Add(message + ""); Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { LogError(e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
     }
 
     public static class Resources

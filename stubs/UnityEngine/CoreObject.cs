@@ -19,7 +19,6 @@ namespace UnityEngine
         readonly int instanceId = ++nextId;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -42,7 +41,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Host.DestroyLater(obj); }
         public static void Destroy(Object obj, float t) { Host.DestroyLater(obj); }
-        public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -83,7 +81,6 @@ namespace UnityEngine
                 return p == null ? !isAsset : p.gameObject.activeInHierarchy;
             }
         }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -205,7 +202,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.PendingInvoke { owner = this, method = methodName, due = Time.time + time }); }
         public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == (object)this); }
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.invokes.Any(i => i.owner == (object)this && i.method == methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -224,8 +220,6 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-        public void SetAsLastSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); } }
 
         public Transform Find(string n)
         {
@@ -279,7 +273,6 @@ namespace UnityEngine
             Vector3 local = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -299,7 +292,5 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; }
     }
 }

@@ -48,10 +48,8 @@ namespace UnityEngine
         {
             get { float m = magnitude; return m > kEpsilon ? this / m : zero; }
         }
-        public void Normalize() { this = normalized; }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -243,7 +241,6 @@ namespace UnityEngine
 
         public Vector3 origin { get { return rayOrigin; } set { rayOrigin = value; } }
         public Vector3 direction { get { return rayDirection; } set { rayDirection = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return rayOrigin + rayDirection * distance; }
     }
 
     public struct Bounds
@@ -258,12 +255,10 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = (float)(Math.PI / 180.0);
-        public const float Rad2Deg = (float)(180.0 / Math.PI);
 
         // Math.Round rounds half to even, as Unity does.
         public static int RoundToInt(float f) { return (int)Math.Round((double)f); }
         public static int FloorToInt(float f) { return (int)Math.Floor((double)f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling((double)f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Unity UI (Text, Image, Slider, InputField), UnityEvent/UnityAction,
+// Stand-in for the Unity engine: Unity UI (Text, Image, Slider, InputField), UnityEvent, UnityAction,
 // the EventSystem and scene management. Texts are stored; everything else is a stored field. Nothing
 // is drawn, no pointer is ever over UI, and no scene is ever loaded (the game is one scene).
 using System;
@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
@@ -15,11 +14,8 @@ namespace UnityEngine.Events
         [Serializable]
         class PersistentCall { public Object target; public string methodName; }
 
-        [NonSerialized] List<UnityAction> listeners = new List<UnityAction>();
         List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         /// <summary>Host call: a listener set in the inspector, a public method by name on a target,
         /// kept (and remapped) when the object is instantiated.</summary>
         public void AddPersistentListener(Object target, string methodName) { persistentCalls.Add(new PersistentCall { target = target, methodName = methodName }); }
@@ -27,7 +23,6 @@ namespace UnityEngine.Events
         {
             foreach (PersistentCall call in persistentCalls.ToArray())
                 if (call.target != null) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
-            foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
 }
@@ -104,6 +99,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
     }
 }

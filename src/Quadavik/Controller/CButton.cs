@@ -5,12 +5,6 @@ namespace Quadavik.Controller
     /// </summary>
     public enum CButton
     {
-        A,
-        B,
-        X,
-        Y,
-        Start,
-        Back,
         Any
     }
 }
