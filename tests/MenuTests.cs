@@ -219,6 +219,8 @@ namespace Game.Tests
                 Assert.Contains("Result_PointP2: 1", rematch);
                 // 100 coins, less 10 for each round, plus a coin for each of the first round's three good drops.
                 Assert.Equal("83", run.Save()["ETC_Coin"]);
+                Assert.DoesNotContain("UI_Score", output);
+                Assert.DoesNotContain("Error:", output);
             }
         }
 
