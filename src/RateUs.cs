@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Quadavik.SaveSystem;
 
@@ -28,7 +29,7 @@ public class RateUs : MonoBehaviour
         DateTime showTime;
         string saved = SaveDataManager.GetInstance.GetUserData<string>(UserData.DATATYPE.ETC, UserData.ETC.RateUsTime);
         // An unreadable date counts as due.
-        if (DateTime.TryParse(saved, out showTime) && DateTime.Now < showTime)
+        if (DateTime.TryParse(saved, CultureInfo.InvariantCulture, DateTimeStyles.None, out showTime) && DateTime.Now < showTime)
             return;
 
         popup.SetActive(true);

@@ -190,6 +190,8 @@ namespace Game.Tests
                 string stage = StartRun.Part(output, "tap Button_Stage1");
                 Assert.Contains("UI_Level: 2-1", stage);
                 Assert.Contains("ScoreValue: 1100", stage);
+                run.Preset("ETC_Coin,16777217");
+                Assert.Contains("UI_Coin: 16777217", run.Run(StartRun.Boot + "show"));
             }
         }
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.IO;
 using System.Text;
 using System;
+using System.Globalization;
 
 namespace Quadavik.SaveSystem
 {
@@ -105,7 +106,7 @@ namespace Quadavik.SaveSystem
 
         private bool CheckDataExsits(string fileName)
         {
-            if (Directory.Exists(dataPath))
+            if (dataPath == null || Directory.Exists(dataPath))
             {
                 if (File.Exists(GetFullFilepath(fileName)))
                 {
@@ -214,11 +215,11 @@ namespace Quadavik.SaveSystem
         {
             if (dataList.ContainsKey(key))
             {
-                dataList[key] = value.ToString();
+                dataList[key] = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
             else
             {
-                dataList.Add(key, value.ToString());
+                dataList.Add(key, Convert.ToString(value, CultureInfo.InvariantCulture));
             }
         }
 
@@ -235,9 +236,9 @@ namespace Quadavik.SaveSystem
             string strData = string.Empty;
             dataList.TryGetValue(key, out strData);
             try {
-                // Parsing goes through float first, so "2.7" read as int becomes 3. Non-numbers
+                // Parsing goes through double first, so "2.7" read as int becomes 3. Non-numbers
                 // such as "True" are converted directly.
-                return (T) Convert.ChangeType(float.Parse(strData), typeof(T));
+                return (T) Convert.ChangeType(double.Parse(strData, CultureInfo.InvariantCulture), typeof(T), CultureInfo.InvariantCulture);
             } catch {
                 return (T) Convert.ChangeType(strData, typeof(T));
             }
