@@ -28,7 +28,7 @@ public class GameController : MonoBehaviour
     private int[] remainingContainerTypeCount;
     private int[] remainingItemTypeCount;
 
-    private float totalItemTime;
+    private float totalItemTime = 1f;
     private float _remainingItemTime;
     private float remainingItemTime
     {
@@ -40,8 +40,7 @@ public class GameController : MonoBehaviour
         {
             _remainingItemTime = value;
             // Sends the fraction of item time left, from 1 down to 0. It divides by totalItemTime,
-            // which stays 0 until the first timed item, so early sends are 0/0 (NaN) or a division
-            // by zero.
+            // which is 1 until the first timed item, so early sends are 0.
             messenger.SendToListeners(new FloatChangeMessage(gameObject, "ItemTimerChange", "Nothing", _remainingItemTime / totalItemTime));
         }
     }
@@ -297,8 +296,8 @@ public class GameController : MonoBehaviour
     private IEnumerator CheckBoxState()
     {
         ienumerator2 = "CheckBoxState";
-        // Stops for good at CLEAR or GAMEOVER. A revive does not restart it, and OnEnable only
-        // restarts it if the object is re-enabled.
+        // Stops at CLEAR or GAMEOVER. A revive restarts it, and so does OnEnable if the object is
+        // re-enabled.
         while (STATE != GameState.CLEAR && STATE != GameState.GAMEOVER)
         {
             // A lucky run starts once two or more boxes are off the tower at once. When all are
@@ -536,6 +535,7 @@ public class GameController : MonoBehaviour
                 ++SystemValues.reviveCount;
                 GD.audio.PlaySE("snd_BellTwice", transform.position, 1.0f);
                 OnGameStart();
+                StartCoroutine("CheckBoxState");
             });
         }
         else
@@ -659,7 +659,7 @@ public class GameController : MonoBehaviour
         }
         else if (STATE == GameState.PAUSE)
         {
-            ChangeState(STATEbeforePause);
+            ChangeStateBefore();
             return;
         }
     }
@@ -779,10 +779,10 @@ public class GameController : MonoBehaviour
             // timeScale 0.25.
             Invoke("EndItemEffect", effectTime);
 
-            // The order matters: remainingItemTime is set before totalItemTime, so the first
-            // message divides by the previous total.
-            remainingItemTime = effectTime;
+            // The order matters: totalItemTime is set before remainingItemTime, so the first
+            // message divides by this item's total.
             totalItemTime = effectTime;
+            remainingItemTime = effectTime;
         }
 
         menuGame.UseItemEffect(50);
@@ -1039,9 +1039,8 @@ public class GameController : MonoBehaviour
         // the last roll even if that color has run out.
         while (--emergency > 0)
         {
-            // ran lies in [0, totalProb) except when Random.value returns exactly 1, where ran
-            // equals totalProb and no bucket matches, leaving the previous selection.
-            int ran = (int)(UnityEngine.Random.value * totalProb);
+            // ran lies in [0, totalProb); a Random.value of exactly 1 counts as the last value.
+            int ran = Mathf.Min((int)(UnityEngine.Random.value * totalProb), totalProb - 1);
             int cmpMin = 0;
             int cmpMax = GD.gameValue.ColorTypeRate[0];
             for (int i = 0; i < GD.gameValue.ColorTypeRate.Length; i++)
@@ -1052,9 +1051,8 @@ public class GameController : MonoBehaviour
                     break;
                 }
                 cmpMin += GD.gameValue.ColorTypeRate[i];
-                // Reads ColorTypeRate[i + 1] before the next check, so on the last index this goes
-                // out of range unless a bucket has already matched; the last bucket is never
-                // tested.
+                // Reads ColorTypeRate[i + 1] before the next check; since ran is below totalProb,
+                // the last bucket matches before this would read past the end.
                 cmpMax += GD.gameValue.ColorTypeRate[i + 1];
             }
 

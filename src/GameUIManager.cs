@@ -172,7 +172,7 @@ public class GameUIManager : UIManager
 
     public void OnButtonAchievement()
     {
-        if (!GD.isShowingResultMenu && GD.isTutorial)
+        if (!GD.isShowingResultMenu && !GD.isTutorial)
             Social.ShowAchievementsUI();
     }
     //<<<<

@@ -42,7 +42,7 @@ namespace Game.Tests
         {
             using (var run = new StartRun())
             {
-                string output = run.Run(StartRun.SingleRound + StartRun.Drop("Cargo_0", "Cargo_3") + "wait 1; show; click GameUI OnButtonLeaderboard; wait 1");
+                string output = run.Run(StartRun.SingleRound + StartRun.Drop("Cargo_0", "Cargo_3") + "wait 1; show; click GameUI OnButtonLeaderboard; wait 1; click GameUI OnButtonAchievement; wait 1");
                 string wrong = StartRun.Part(output, "tap Cargo_3");
                 Assert.Contains("[audio] play Explosion_000", wrong);
                 // One drop is too few for the revive: the results come at once.
@@ -51,8 +51,9 @@ namespace Game.Tests
                 Assert.Contains("Result_Score: 1100", wrong);
                 Assert.Contains("Result_Coin: 1", wrong);
                 Assert.DoesNotContain("UI_Score", wrong);
-                // The result screen's leaderboard button works.
+                // The result screen's leaderboard and achievement buttons work.
                 Assert.Contains("[Play Games] leaderboard", StartRun.Part(output, "click GameUI OnButtonLeaderboard"));
+                Assert.Contains("[Play Games] achievements", StartRun.Part(output, "click GameUI OnButtonAchievement"));
                 Assert.Equal("101", run.Save()["ETC_Coin"]);
                 Assert.DoesNotContain("Error:", output);
             }
@@ -105,13 +106,18 @@ namespace Game.Tests
             using (var run = new StartRun())
             {
                 string output = run.Run(StartRun.SingleRound + StartRun.Drop("Cargo_0") + "click GameUI OnButtonPause; wait 1; show; tap Cargo_1; click GameUI OnButtonResume; wait 1; show; " +
+                    "click GameUI OnButtonPause; click GameUI OnButtonPause; " + StartRun.Drop("Cargo_1") + "wait 2.5; show; " +
                     "click GameUI OnButtonRetry; wait 2; show; click GameUI OnButtonQuit; wait 2; show");
                 string paused = StartRun.Part(output, "click GameUI OnButtonPause");
                 Assert.Contains("Title: PAUSE", paused.Substring(0, paused.IndexOf("> click GameUI OnButtonResume")));
                 // A tap while paused pushes nothing.
                 Assert.DoesNotContain("[audio] play", paused.Substring(paused.IndexOf("> tap Cargo_1"), paused.IndexOf("> click GameUI OnButtonResume") - paused.IndexOf("> tap Cargo_1")));
                 string resumed = StartRun.Part(output, "click GameUI OnButtonResume");
-                Assert.Contains("UI_Score: 1100", resumed.Substring(0, resumed.IndexOf("> click GameUI OnButtonRetry")));
+                Assert.Contains("UI_Score: 1100", resumed.Substring(0, resumed.IndexOf("> click GameUI OnButtonPause")));
+                // The pause button pressed again resumes with the clock running: the score popup goes.
+                string again = StartRun.Part(output, "wait 2.5", "click GameUI OnButtonRetry");
+                Assert.Contains("UI_Score: 2200", again);
+                Assert.DoesNotContain("ScorePopup", again);
                 string retried = StartRun.Part(output, "click GameUI OnButtonRetry");
                 Assert.Contains("[GC] OnGameStart", retried);
                 Assert.Contains("UI_ConCount: 0 / 30", retried.Substring(0, retried.IndexOf("> click GameUI OnButtonQuit")));
