@@ -15,10 +15,11 @@ public class TutorialController : TutorialSystem
 
     /// <summary>
     /// This holds the name of the running check coroutine, so it can be stopped on disable and
-    /// restarted on enable. Restarting runs it from the top; for example, WaitAndNext waits its
-    /// full time again.
+    /// restarted on enable with the argument it was started with (ienumeratorValue). Restarting
+    /// runs it from the top; for example, WaitAndNext waits its full time again.
     /// </summary>
     private string ienumerator = string.Empty;
+    private object ienumeratorValue;
 
     public static TutorialController GetInstance
     {
@@ -114,13 +115,14 @@ public class TutorialController : TutorialSystem
             boxCount--;
     }
 
-    private void OnEnable()
+    protected override void OnEnable()
     {
         if(!string.IsNullOrEmpty(ienumerator))
         {
             Debug.Log("Tutorial OnEnable");
-            StartCoroutine(ienumerator);
+            StartCoroutine(ienumerator, ienumeratorValue);
         }
+        base.OnEnable();
     }
 
     private void OnDisable()
@@ -135,6 +137,7 @@ public class TutorialController : TutorialSystem
     IEnumerator WaitAndNext(float time)
     {
         ienumerator = "WaitAndNext";
+        ienumeratorValue = time;
         yield return new WaitForSeconds(time);
         ienumerator = string.Empty;
         Next();
@@ -143,6 +146,7 @@ public class TutorialController : TutorialSystem
     IEnumerator CheckContainerSelect()
     {
         ienumerator = "CheckContainerSelect";
+        ienumeratorValue = null;
         while (true)
         {
             if(GC.selectedContainer != null && GC.selectedContainer.colorType == ColorType.Green)
@@ -158,6 +162,7 @@ public class TutorialController : TutorialSystem
     IEnumerator CheckContainer()
     {
         ienumerator = "CheckContainer";
+        ienumeratorValue = null;
         while (boxCount > 0)
         {
             yield return null;
@@ -185,6 +190,7 @@ public class TutorialController : TutorialSystem
     IEnumerator CheckItem(System.Action callback)
     {
         ienumerator = "CheckItem";
+        ienumeratorValue = callback;
         canUseItem = true;
         // This waits until other code sets canUseItem back to false.
         while (canUseItem)
@@ -204,6 +210,7 @@ public class TutorialController : TutorialSystem
     IEnumerator CheckEraze(System.Action callback)
     {
         ienumerator = "CheckEraze";
+        ienumeratorValue = callback;
         while (boxCount > 0)
         {
             yield return null;

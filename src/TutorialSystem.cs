@@ -142,8 +142,9 @@ public abstract class TutorialSystem : MonoBehaviour
 
     /// <summary>
     /// A waypoint reached while the object was inactive is replayed here, so that step is not lost.
+    /// Subclasses that handle OnEnable call this too.
     /// </summary>
-    private void OnEnable()
+    protected virtual void OnEnable()
     {
         if (pausePointEnter)
         {

@@ -163,6 +163,8 @@ public class ZoneController : MonoBehaviour
 
         if (hasItem)
         {
+            TouchedBox -= containers[index].SetTouchState;
+            PhysicalOperation -= containers[index].FixedPhysics;
             Destroy(containers[index].gameObject);
             ContainerInfo info = new ContainerInfo(index, ContainerType.Normal, color, ContainerItemType.Good, IAPCONTAINER.Item, false);
             // The rebuilt item box must match CreateNewTower's layout, where odd floors are rows.
