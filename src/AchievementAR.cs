@@ -137,6 +137,7 @@ public class AchievementAR : MonoBehaviour
             for (CONTAINERMODE cmod = CONTAINERMODE.BASIC; cmod < CONTAINERMODE.Count; cmod++)
             {
                 index = (int)diff * 3 + (int)cmod;
+                if (!IsUnlocked(clears[index])) return false;
             }
         }
 

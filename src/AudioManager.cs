@@ -187,6 +187,7 @@ public class AudioManager : MonoBehaviour
    public void FadeOutBGM()
    {
       StopAllCoroutines();
+      thisBGM = BGM.None;
       StartCoroutine("FadeOutBGMProcess");
    }
 

@@ -48,7 +48,7 @@ public class EtcUIManager : UIManager
 
     /// <summary>
     /// The one place where a purchase or a watched ad adds coins. "UserCoinAni" goes out before the
-    /// total changes, because UserCoinDisplay counts up from the label it shows.
+    /// total changes, because UserCoinDisplay counts up from the total before the gain.
     /// </summary>
     public void ShowGotCoin(int coin, DlCallbackBool callback)
     {

@@ -25,10 +25,10 @@ public class ItemBox : MonoBehaviour
 
         GameData.GetInstance.audio.PlaySE("bell_pause", this.transform.position, 1.0f);        // [SE]아이템상자 획득
         iTween.ScaleTo(this.gameObject, iTween.Hash("scale", new Vector3(5f, 0.1f, 5f), "islocal", true, "time", 0.3f));
-        // The tag is cleared before Destroy, so anything that looks objects up by tag this frame
-        // no longer sees the box.
+        // The tag is cleared before Destroy, so anything that looks objects up by tag no longer
+        // sees the box while its tween plays.
         this.gameObject.tag = "Untagged";
         isTaken = true;
-        Destroy(this.gameObject);
+        Destroy(this.gameObject, 0.3f);
     }
 }

@@ -61,7 +61,7 @@ public class Menu_Customize : MenuController
         button = Button(0);
         if (!GD.IsUnlockCustomContainer())
         {
-            Debug.LogError(string.Format("{0} is not unlock. check your savedata", (IAPCONTAINER)conIndex));
+            Debug.LogError(string.Format("{0} is not unlock. check your savedata", (IAPCONTAINER)GD.IapContainerIndex));
             GD.IapContainerIndex = 0;
         }
         conIndex = GD.IapContainerIndex;

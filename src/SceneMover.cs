@@ -34,7 +34,7 @@ public class SceneMover : MonoBehaviour
 
     public bool isFaiding
     {
-        get; private set;
+        get { return isFading; }
     }
     private Queue<Mover> movers = new Queue<Mover>();
     private Mover mover;

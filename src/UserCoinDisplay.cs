@@ -42,8 +42,9 @@ public class UserCoinDisplay : MonoBehaviour
    System.Collections.IEnumerator UserCoinAni(int coin)
    {
       float aniCoin = 0f;
-      // The starting value is read back from the label, so it must hold a plain integer.
-      int before = int.Parse(coinText.text);
+      // Counts up from the total before this gain ("UserCoinAni" comes before the total changes),
+      // so a second gain during an animation still ends on the right total.
+      int before = GameData.GetInstance.userCoin;
       paticleGetCoin.Play();
       GameData.GetInstance.audio.PlaySE("bell_pause");
 
