@@ -141,7 +141,7 @@ public class AchievementAR : MonoBehaviour
             }
         }
 
-        return IsUnlocked(clears[index]);
+        return true;
     }
 
     /// <summary>
