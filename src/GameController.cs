@@ -241,24 +241,24 @@ public class GameController : MonoBehaviour
     }
 
     #region COROUTINE
-    private string ienumerator1 = string.Empty;
-    private string ienumerator2 = string.Empty;
+    private string ienumeratorUpdates = string.Empty;
+    private string ienumeratorCheckBoxState = string.Empty;
 
     void OnEnable()
     {
-        if (!string.IsNullOrEmpty(ienumerator1))
+        if (!string.IsNullOrEmpty(ienumeratorUpdates))
         {
-            StartCoroutine(ienumerator1);
+            StartCoroutine(ienumeratorUpdates);
         }
-        if (!string.IsNullOrEmpty(ienumerator2))
+        if (!string.IsNullOrEmpty(ienumeratorCheckBoxState))
         {
-            StartCoroutine(ienumerator2);
+            StartCoroutine(ienumeratorCheckBoxState);
         }
     }
 
     private IEnumerator Updates()
     {
-        ienumerator1 = "Updates";
+        ienumeratorUpdates = "Updates";
         while (true)
         {
             switch (STATE)
@@ -295,7 +295,7 @@ public class GameController : MonoBehaviour
 
     private IEnumerator CheckBoxState()
     {
-        ienumerator2 = "CheckBoxState";
+        ienumeratorCheckBoxState = "CheckBoxState";
         // Stops at CLEAR or GAMEOVER. A revive restarts it, and so does OnEnable if the object is
         // re-enabled.
         while (STATE != GameState.CLEAR && STATE != GameState.GAMEOVER)
@@ -388,9 +388,8 @@ public class GameController : MonoBehaviour
     private void InitContainerToZone()
     {
         ContainerCount = 0;  // 쌓인 컨테이너 개수 초기화
-        // Shared play uses difficulty index 2's floor count. Colors above half the max floor start
-        // hidden.
-        HideAboveFloor = SystemValues.MAX_CONTAINER_FLOOR[GD.isTogether ? 2 : (int)GD.difficult] / 2;
+        // Shared play uses the HARD floor count. Colors above half the max floor start hidden.
+        HideAboveFloor = SystemValues.MAX_CONTAINER_FLOOR[GD.isTogether ? (int)DIFFICULT.HARD : (int)GD.difficult] / 2;
         zone.CreateNewTower();
 
         for (int i = 0; i < zone.containers.Length; ++i)
@@ -593,7 +592,7 @@ public class GameController : MonoBehaviour
         if (STATE == GameState.CLEAR)
         {
             Explode(zone.ContainerTower.gameObject);
-            GD.factory.PlayGameEffect(1, zone.ContainerTower.transform);
+            GD.factory.PlayGameEffect((int)EffectIndex.CLEAR, zone.ContainerTower.transform);
 
             if (!isUseItem)
             {
@@ -872,10 +871,9 @@ public class GameController : MonoBehaviour
         Vector3 pos = _pos; // 폭발 지점, 옵셋 체크되지 않음
         float radius = 250; // 폭발 효과 반경 (컨테이너 높이와 같게)
 
-        GD.factory.PlayGameEffect(0, pos, Quaternion.identity);
+        GD.factory.PlayGameEffect((int)EffectIndex.EXPLOSION, pos, Quaternion.identity);
 
-        Vector3 explosionPos = pos;
-        Collider[] colliders = Physics.OverlapSphere(explosionPos, radius);
+        Collider[] colliders = Physics.OverlapSphere(pos, radius);
         foreach (Collider hit in colliders)
         {
             splineMove explodeRoute = hit.gameObject.GetComponent<splineMove>();
@@ -907,11 +905,11 @@ public class GameController : MonoBehaviour
                 rigid.isKinematic = false;              // 다이나믹하게 설정
                 if (hit.CompareTag("Container"))
                 {
-                    rigid.AddExplosionForce(power * 5.0f, explosionPos, radius, 3.0F);
+                    rigid.AddExplosionForce(power * 5.0f, pos, radius, 3.0F);
                 }
                 else
                 {
-                    rigid.AddExplosionForce(power, explosionPos, radius, 3.0F);
+                    rigid.AddExplosionForce(power, pos, radius, 3.0F);
 
                     // Each non-container rigidbody is renamed "checked" the first time it is hit,
                     // so it counts toward the harbor achievement only once.
@@ -1168,7 +1166,7 @@ public class GameController : MonoBehaviour
 
         // Splits [0,1) into m_nColorCount equal bands; with 5 colors, a roll of 0.45 falls in band
         // 2.
-        float deltaColor = 1.0f / (GD.gameValue.m_nColorCount * 1.0f);  // 5가지 색상을 1로 환산
+        float deltaColor = 1.0f / GD.gameValue.m_nColorCount;  // 5가지 색상을 1로 환산
 
         int emergency = 0;
         // Capped at 1000 rolls. If none succeeds, nextColor keeps its previous value.
@@ -1451,13 +1449,13 @@ public class GameController : MonoBehaviour
 
     void GetItemProcess(Vector3 _hitPos, ContainerItemType _type)
     {
-        GameObject Box = Instantiate(GD.factory.InGameObjects[0], _hitPos, Quaternion.identity) as GameObject;
+        GameObject Box = Instantiate(GD.factory.InGameObjects[0], _hitPos, Quaternion.identity);
 
         // 해당 위치에 존재하는 사각형을 열어 Item을 보여준뒤 컨테이너에게 전달
         if (Box != null)
         {
             Box.SendMessage("OpenItemBox");
-            GD.factory.PlayGameEffect(9, Box.transform.position, Quaternion.identity, iTween.Hash
+            GD.factory.PlayGameEffect((int)EffectIndex.ITEM_GET, Box.transform.position, Quaternion.identity, iTween.Hash
             (
                 "position", myTransform.position,
                 "time", 1.0f
@@ -1485,14 +1483,14 @@ public class GameController : MonoBehaviour
                 }
         }
 
-        GameObject ItemBox = Instantiate(GD.factory.InGameObjects[index], _hitPos, Quaternion.identity) as GameObject;
+        GameObject ItemBox = Instantiate(GD.factory.InGameObjects[index], _hitPos, Quaternion.identity);
         yield return new WaitForSeconds(1.0f);
 
         // 해당 위치에 존재하는 사각형을 열어 Item을 보여준뒤 컨테이너에게 전달
         if (ItemBox != null)
         {
             ItemBox.SendMessage("OpenItemBox");
-            GD.factory.PlayGameEffect(9, ItemBox.transform.position, Quaternion.identity, iTween.Hash
+            GD.factory.PlayGameEffect((int)EffectIndex.ITEM_GET, ItemBox.transform.position, Quaternion.identity, iTween.Hash
             (
                 "position", myTransform.position,
                 "time", 1.0f
@@ -1503,11 +1501,11 @@ public class GameController : MonoBehaviour
 
     IEnumerator GetCoinSequence(Vector3 _hitPos)
     {
-        GameObject Coin = Instantiate(GD.factory.InGameObjects[1], _hitPos, Quaternion.identity) as GameObject;
+        GameObject Coin = Instantiate(GD.factory.InGameObjects[1], _hitPos, Quaternion.identity);
         yield return new WaitForSeconds(1.0f);
 
         // ItemBox 좌표와 겹치는 이슈가 있음
-        GD.factory.PlayGameEffect(9, Coin.transform.position, Quaternion.identity, iTween.Hash
+        GD.factory.PlayGameEffect((int)EffectIndex.ITEM_GET, Coin.transform.position, Quaternion.identity, iTween.Hash
         (
             "position", new Vector3(-25.45f, 134.24f, -275),
             "time", 1.0f

@@ -191,8 +191,8 @@ public class GameData
     {
         get
         {
-            // Together play always uses the row at index 2 instead of the current difficulty.
-            return SystemValues.MAX_CONTAINER_FLOOR[isTogether ? 2 : (int)difficult]
+            // Together play always uses the HARD row instead of the current difficulty.
+            return SystemValues.MAX_CONTAINER_FLOOR[isTogether ? (int)DIFFICULT.HARD : (int)difficult]
                  * SystemValues.MAX_CONTAINER_LINE;
         }
     }

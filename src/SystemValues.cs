@@ -7,7 +7,7 @@ public static class SystemValues
     public static readonly int MAX_RISKBONUS = 100;
 
     /// <summary>
-    /// Indexed by the integer value of DIFFICULT; GameData reads slot 2 whenever isTogether is set.
+    /// Indexed by the integer value of DIFFICULT; GameData reads the HARD slot whenever isTogether is set.
     /// Total capacity is floor times MAX_CONTAINER_LINE, e.g. 10 * 3 = 30.
     /// </summary>
     public static readonly int[] MAX_CONTAINER_FLOOR = { 10, 10, 10, 0, 10 };

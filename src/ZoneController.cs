@@ -128,8 +128,8 @@ public class ZoneController : MonoBehaviour
         PhysicalOperation = null;
 
         containers = new ContainerBox[GD.MaxContainerCount];
-        // Together mode always uses the floor count at index 2; otherwise the difficulty picks it.
-        int maxFloor = SystemValues.MAX_CONTAINER_FLOOR[GD.isTogether ? 2 : (int)GD.difficult];
+        // Together mode always uses the HARD floor count; otherwise the difficulty picks it.
+        int maxFloor = SystemValues.MAX_CONTAINER_FLOOR[GD.isTogether ? (int)DIFFICULT.HARD : (int)GD.difficult];
         int boxNum = 0;
         bool isRow = false;
         for (int floor = 0; floor < maxFloor; floor++)
@@ -236,7 +236,7 @@ public class ZoneController : MonoBehaviour
         Debug.Log("Revive tower");
         BackgroundManager.GetInstance.OnRevive();
 
-        int maxFloor = SystemValues.MAX_CONTAINER_FLOOR[GD.isTogether ? 2 : (int)GD.difficult];
+        int maxFloor = SystemValues.MAX_CONTAINER_FLOOR[GD.isTogether ? (int)DIFFICULT.HARD : (int)GD.difficult];
         bool isRow = true;
         // containers is sized to the saved count, so boxNum never exceeds it even when empty
         // floors are skipped.
