@@ -59,7 +59,7 @@ public class ContainerBox : MonoBehaviour {
     private set;
   }
 
-  public int m_fCurrentFloor {
+  public int m_nCurrentFloor {
     get {
       return _currentFloor;
     }
@@ -111,7 +111,7 @@ public class ContainerBox : MonoBehaviour {
   private GameData GD;
   private GameController GC;
   private Transform myTransform;
-  private Collider collider1;
+  private Collider myCollider;
 
   private Rigidbody rigid;
   private Floor floor;
@@ -128,7 +128,7 @@ public class ContainerBox : MonoBehaviour {
     GC = GameController.GetInstance;
 
     rigid = GetComponent<Rigidbody>();
-    collider1 = GetComponent<Collider>();
+    myCollider = GetComponent<Collider>();
     containerPS = GetComponent<ParticleSystem>();
     myTransform = transform;
 
@@ -186,7 +186,7 @@ public class ContainerBox : MonoBehaviour {
 
     isInsideTriggerArea = true;
 
-    collider1.material = ContainerManager.GetInstance.GetPhysicMat(containerType);
+    myCollider.material = ContainerManager.GetInstance.GetPhysicMat(containerType);
 
     if (info.isHiddenColor) {
       HideColorType(true);
@@ -217,7 +217,7 @@ public class ContainerBox : MonoBehaviour {
 
   public void ContactToRay(Vector3 hitPoint, Vector3 addForce) {
     // 층수벌 차등 힘 계산
-    int floorPush = SystemValues.highestFloor - m_fCurrentFloor;
+    int floorPush = SystemValues.highestFloor - m_nCurrentFloor;
     // Lower floors get extra push: with highestFloor 10, a box on floor 3 gains 7 over the base
     // power.
     float pushPower = SystemValues.pushPower + floorPush;
@@ -282,7 +282,7 @@ public class ContainerBox : MonoBehaviour {
     }
 
     // 파괴 불가능상태일 경우 리턴
-    if (!collider1.enabled) return;
+    if (!myCollider.enabled) return;
     switch (containerType) {
       // 가스통의 경우 연출과 폭발메소드 호출
       case ContainerType.GasTank:
@@ -300,8 +300,7 @@ public class ContainerBox : MonoBehaviour {
 
       if (targetTag.EndsWith("Truck")) {
         // Stop Truck.
-        SWS.splineMove m = target.GetComponent<SWS.splineMove>();
-        m.Stop();
+        target.GetComponent<SWS.splineMove>().Stop();
         target.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
 
         GD.audio.PlaySE("snd_Honk", target.transform.position);
@@ -499,10 +498,10 @@ public class ContainerBox : MonoBehaviour {
   public void RemoveContainer() {
     GC.OnContainerTouched(boxNum);
 
-    collider1.enabled = false;
+    myCollider.enabled = false;
     isDropSuccess = true;
 
-    GD.factory.PlayGameEffect((int) EffectIndex.REMOVE_CONTAINER, transform.position, Quaternion.Euler(myTransform.eulerAngles.x, myTransform.eulerAngles.y, myTransform.eulerAngles.z + (float) 90));
+    GD.factory.PlayGameEffect((int) EffectIndex.REMOVE_CONTAINER, transform.position, Quaternion.Euler(myTransform.eulerAngles.x, myTransform.eulerAngles.y, myTransform.eulerAngles.z + 90f));
     GD.audio.PlaySE("snd_Container_Remove", myTransform.position);
     StartCoroutine(RemoveContainerProcess());
   }
@@ -596,7 +595,7 @@ public class ContainerBox : MonoBehaviour {
       maxY = trans.localPosition.y + distance;
 
       int height = Mathf.RoundToInt(trans.localPosition.y / SystemValues.distanceOfFloor);
-      cb.m_fCurrentFloor = height + 1;
+      cb.m_nCurrentFloor = height + 1;
     }
 
     public void Check() {

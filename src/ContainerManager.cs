@@ -30,9 +30,7 @@ public class ContainerManager : MonoBehaviour
     }
     public ContainerBox GetContainerBox(IAPCONTAINER type, bool isForceIAP = false)
     {
-        int color = 0;
-
-        ContainerBox prefab = containerBoxs[color].prefab;
+        ContainerBox prefab = containerBoxs[0].prefab;
 
         if (!isForceIAP)
             type = GameData.GetInstance.isTutorial ? IAPCONTAINER.Basic : type;

@@ -406,7 +406,7 @@ public class GameController : MonoBehaviour
             var container = zone.containers[i];
             // A container is restored only if its color was hidden by the floor lock, so colors
             // hidden by the BLIND item stay hidden.
-            if (container != null && floor >= container.m_fCurrentFloor && container.wasColorHiddenByFloorLock)
+            if (container != null && floor >= container.m_nCurrentFloor && container.wasColorHiddenByFloorLock)
             {
                 container.RestoreColorType(true);
             }
@@ -1300,7 +1300,7 @@ public class GameController : MonoBehaviour
                 // The floor index is one-based, so floor 1 reads scoreMultiByFloor[0]; a floor of
                 // 0 or above the list length throws. With the starting table, floor 3 gives 0.8 of
                 // MAX_RISKBONUS, and floor 10 gives 0.
-                int currentFloorScore = Mathf.RoundToInt(scoreMultiByFloor[cb.m_fCurrentFloor - 1] * SystemValues.MAX_RISKBONUS);	// 해당 층수의 결과 형태로 scoreMultiByFloor를 이용하여 값 구함
+                int currentFloorScore = Mathf.RoundToInt(scoreMultiByFloor[cb.m_nCurrentFloor - 1] * SystemValues.MAX_RISKBONUS);	// 해당 층수의 결과 형태로 scoreMultiByFloor를 이용하여 값 구함
                 int makeUpScore = SystemValues.SCORE_PER_CONTAINER + currentFloorScore;	// 위험보상애 해당 수식을 통한 보상을 적용
                 Score_Container += SystemValues.SCORE_PER_CONTAINER;
                 Score_RiskBonus += currentFloorScore;

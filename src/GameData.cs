@@ -208,8 +208,7 @@ public class GameData
     {
         get
         {
-            var a = save.GetUserData<int>(UserData.DATATYPE.ETC, UserData.ETC.ContainerIndex);
-            return a;
+            return save.GetUserData<int>(UserData.DATATYPE.ETC, UserData.ETC.ContainerIndex);
         }
         set
         {
@@ -294,7 +293,7 @@ public class GameData
 
         // Row 0 is the plain material, row 1 the "_Dark" variant; columns follow ColorType values
         // 0 to 4.
-        matToButtons = new Material[2, 5];
+        matToButtons = new Material[2, (int)ColorType.Type_Max];
         for (int i = 0; i < matToButtons.GetLength(0); i++)
         {
             for (int j = 0; j < matToButtons.GetLength(1); j++)
@@ -307,7 +306,7 @@ public class GameData
             }
         }
 
-        matToContainers = new Material[6, 5];
+        matToContainers = new Material[6, (int)ColorType.Type_Max];
         // Row order here is the select value returned by GetMaterialToContainer: 0 plain, 1 dark,
         // 2 rubber, 3 rubber dark, 4 good item, 5 bad item.
         string[] containerDarkKind = { string.Empty, "_Dark", "_Rubber", "_Rubber_Dark", "_Item", "_Item_Bad" };

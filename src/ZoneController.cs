@@ -371,9 +371,9 @@ public class ZoneController : MonoBehaviour
             for(int i = 0; i < containers.Length; i++)
             {
                 ContainerBox box = containers[i];
-                if (box != null && box.m_fCurrentFloor > floor)
+                if (box != null && box.m_nCurrentFloor > floor)
                 {
-                    floor = box.m_fCurrentFloor;
+                    floor = box.m_nCurrentFloor;
                 }
             }
             // This publishes the highest floor any box currently sits on, and 0 for an empty
