@@ -362,7 +362,7 @@ public class AchievementAR : MonoBehaviour
             {
                 string apiKey = ACHIEVEMENT_KEY.API_KEY[(int)key];
                 // The percentage is clamped to 0..100, for example 30 of 200 gives 15.
-                float percent = Mathf.Clamp((float)progress / (float)condition, 0f, 1f) * 100;
+                float percent = Mathf.Clamp((float)progress / condition, 0f, 1f) * 100;
                 ((GooglePlayGames.PlayGamesPlatform)Social.Active).ReportProgress(apiKey, percent, (bool isSuccess) =>
                 {
                 });

@@ -32,7 +32,7 @@ public class CustomizeBox : MonoBehaviour
 
     public void SetNextColor()
     {
-        colorType = (ChangeType.CONTAINERCOLOR)(((int)colorType + 1) % 5);
+        colorType = (ChangeType.CONTAINERCOLOR)(((int)colorType + 1) % (int)ColorType.Type_Max);
         SetColor();
     }
 

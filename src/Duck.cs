@@ -36,7 +36,7 @@ public class Duck : MonoBehaviour
             // Spark plays at the first contact point, bell at the duck's own position.
             GD.audio.PlaySE("snd_Spark3", c.contacts[0].point, 1f);
 
-            GD.factory.PlayGameEffect(5, transform.position, null);
+            GD.factory.PlayGameEffect((int)EffectIndex.SPARK, transform.position, null);
 
             Destroy(gameObject);
         }

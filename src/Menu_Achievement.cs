@@ -45,7 +45,7 @@ public class Menu_Achievement : MenuController
         if (!GD.achievement.IsUnlocked(key))
         {
             // The fill uses the raw ratio and text shows raw progress, which can exceed value.
-            imgProgress.fillAmount = (float)progress / (float)value;
+            imgProgress.fillAmount = (float)progress / value;
             texFillbar.text = string.Format("{0}/{1}", progress, value);
         }
         else

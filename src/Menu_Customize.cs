@@ -36,7 +36,7 @@ public class Menu_Customize : MenuController
     /// Tracks which of 10 containers by 5 colors have been viewed, and the 50 counted down below
     /// equals 10 * 5.
     /// </summary>
-    private bool[,] checkAchiveColor = new bool[10, 5];
+    private bool[,] checkAchiveColor = new bool[(int)IAPCONTAINER.Count, (int)ColorType.Type_Max];
     private int countAchiveColor = 50;
 
     protected override void OnAwake()
@@ -88,7 +88,7 @@ public class Menu_Customize : MenuController
     private void Init()
     {
         ContainerManager cm = ContainerManager.GetInstance;
-        customizeBoxs = new CustomizeBox[10];
+        customizeBoxs = new CustomizeBox[(int)IAPCONTAINER.Count];
         Vector3 boxScale = new Vector3(10f, 10f, 10f);
 
         for (IAPCONTAINER i = IAPCONTAINER.Cargo; i < IAPCONTAINER.Count; i++)
@@ -206,7 +206,7 @@ public class Menu_Customize : MenuController
         GD.audio.PlaySE("snd_DrumRoll");
         yield return new WaitForSeconds(duration);
 
-        GD.factory.PlayGameEffect(12, trans);
+        GD.factory.PlayGameEffect((int)EffectIndex.UNLOCK_CUSTOM, trans);
         GD.audio.PlaySE("snd_Container_Remove");
         button.SetButtonLock(false, true);
         GD.SetUnlockCustomContainer((IAPCONTAINER)conIndex);

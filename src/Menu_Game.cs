@@ -60,10 +60,8 @@ public class Menu_Game : MenuController
     {
         get
         {
-            UI_IntDisplay ret = ui_Scores[0];
             // HARD uses the second score display; every other difficulty uses the first.
-            ret = GD.difficult == DIFFICULT.HARD ? ui_Scores[1] : ui_Scores[0];
-            return ret;
+            return GD.difficult == DIFFICULT.HARD ? ui_Scores[1] : ui_Scores[0];
         }
     }
     public UI_StringDisplay ui_ConCount

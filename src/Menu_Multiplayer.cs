@@ -35,7 +35,7 @@ public class Menu_Multiplayer : MenuController
 
     private void UpdateUI(BUTTON type)
     {
-        int pos = 0;
+        int min = 0;
         int max = 0;
         int index = 0;
 
@@ -43,10 +43,10 @@ public class Menu_Multiplayer : MenuController
         {
             case BUTTON.Container:
                 Button((int)type).SetButtonText(GD.regionText.ModeTranslation(GD.containerMode));
-                pos = 0;
+                min = 0;
                 // Both selectors span indices 0 to 2, meaning three container modes and three
                 // difficulties.
-                max = 2;
+                max = (int)CONTAINERMODE.ADVANCE;
                 index = (int)GD.containerMode;
                 break;
             case BUTTON.Mode:
@@ -54,12 +54,12 @@ public class Menu_Multiplayer : MenuController
                 {
                     gameModes[i].SetActive(i == (int)GD.difficult);
                 }
-                pos = 0;
-                max = 2;
+                min = 0;
+                max = (int)DIFFICULT.HARD;
                 index = (int)GD.difficult;
                 break;
         }
-        SetArrow((int)type, index, pos, max);
+        SetArrow((int)type, index, min, max);
 
         menuStage.UpdateUI();
     }

@@ -70,11 +70,11 @@ public class Menu_SinglePlay : MenuController {
         }
     }
 
-    void UpdateUI(bool isUnlock)
+    void UpdateUI(bool isLocked)
     {
         menuStage.UpdateUI();
         // Text id 93 is shown when the flag is true, id 5 otherwise.
-        playButton.SetButtonText(GD.regionText.GetText(TextType.Other, isUnlock ? 93 : 5));
+        playButton.SetButtonText(GD.regionText.GetText(TextType.Other, isLocked ? 93 : 5));
         playButton.SetButtonLock(!GD.CanUnlock(), true);
     }
 }

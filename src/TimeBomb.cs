@@ -70,7 +70,7 @@ public class TimeBomb : MonoBehaviour
         else
         {
             GD.audio.PlaySE("snd_Spark3", this.transform.position);
-            GD.factory.PlayGameEffect(5, this.transform.position, null);
+            GD.factory.PlayGameEffect((int)EffectIndex.SPARK, this.transform.position, null);
         }
 
         UIText_BombTime.text = "00:00";

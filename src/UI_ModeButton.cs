@@ -64,10 +64,10 @@ public class UI_ModeButton : UI_ContainerButton
                 break;
         }
         // The label is 1-based: containerMode 1 and difficult 0 give "2-1".
-        string index1 = ((int)type.containerMode + 1).ToString();
-        string index2 = ((int)type.difficult + 1).ToString();
+        string modeNumber = ((int)type.containerMode + 1).ToString();
+        string difficultyNumber = ((int)type.difficult + 1).ToString();
 
-        tex_Level.text = string.Format("{0}-{1}", index1, index2);
+        tex_Level.text = string.Format("{0}-{1}", modeNumber, difficultyNumber);
     }
 
 	#endregion
@@ -142,7 +142,7 @@ public class UI_ModeButton : UI_ContainerButton
         iTween.ScaleTo(this.gameObject, iTween.Hash("scale", new Vector3(1.2f, 1.2f, 1.2f), "time", duration, "islocal", true));
         GD.audio.PlaySE("snd_DrumRoll");
         yield return new WaitForSeconds(duration);
-        GD.factory.PlayGameEffect(11, transform);
+        GD.factory.PlayGameEffect((int)EffectIndex.UNLOCK_MODE, transform);
         GD.audio.PlaySE("snd_Container_Remove");
         GD.audio.PlaySE("snd_Container_Remove");
         SetButtonLock(false);
