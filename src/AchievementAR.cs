@@ -70,15 +70,15 @@ public class AchievementAR : MonoBehaviour
         // Sprites are consumed in load order, two per achievement, so the folder must hold at
         // least ICON_COUNT * 2 sprites.
         Sprite[] loads = Resources.LoadAll<Sprite>("Achievement/");
-        int num = 0;
+        int loadIndex = 0;
         // Iterates by ICON_COUNT rather than ACHIEVEMENT.Count, so an achievement at or beyond 28
         // would have no icon.
         for (ACHIEVEMENT key = ACHIEVEMENT.CargoOperator; (int)key < ICON_COUNT; key++)
         {
             for (int j = 0; j < 2; j++)
             {
-                icons[j, (int)key] = loads[num];
-                num++;
+                icons[j, (int)key] = loads[loadIndex];
+                loadIndex++;
             }
         }
     }
@@ -99,8 +99,7 @@ public class AchievementAR : MonoBehaviour
             {
                 if (ACHIEVEMENT_KEY.API_KEY.Length > i)
                 {
-                    int index = i;
-                    ((GooglePlayGames.PlayGamesPlatform)Social.Active).ReportProgress(ACHIEVEMENT_KEY.API_KEY[index], 100d, (bool isSuccess) =>
+                    ((GooglePlayGames.PlayGamesPlatform)Social.Active).ReportProgress(ACHIEVEMENT_KEY.API_KEY[i], 100d, (bool isSuccess) =>
                     {
                     });
                 }
@@ -136,7 +135,7 @@ public class AchievementAR : MonoBehaviour
         {
             for (CONTAINERMODE cmod = CONTAINERMODE.BASIC; cmod < CONTAINERMODE.Count; cmod++)
             {
-                index = (int)diff * 3 + (int)cmod;
+                index = (int)diff * (int)CONTAINERMODE.Count + (int)cmod;
                 if (!IsUnlocked(clears[index])) return false;
             }
         }
@@ -301,8 +300,8 @@ public class AchievementAR : MonoBehaviour
     /// </summary>
     public Sprite GetIcon(ACHIEVEMENT key)
     {
-        int index0 = IsUnlocked(key) ? 0 : 1;
-        return icons[index0, (int)key];
+        int row = IsUnlocked(key) ? 0 : 1;
+        return icons[row, (int)key];
     }
 
     /// <summary>

@@ -204,12 +204,12 @@ public class AudioManager : MonoBehaviour
    public void ChangeVolume(bool isBGM, bool isUp)
    {
       // Volume moves in steps of 0.1 and stays between 0 and 1; the new value is saved at once.
-      float dummy = (isBGM ? volumeBGM : volumeSE) + (isUp ? 0.1f : -0.1f);
-      dummy = Mathf.Clamp(dummy, 0f, 1f);
+      float volume = (isBGM ? volumeBGM : volumeSE) + (isUp ? 0.1f : -0.1f);
+      volume = Mathf.Clamp(volume, 0f, 1f);
 
-      if (isBGM) volumeBGM = dummy;
-      else volumeSE = dummy;
-      save.SetData(Quadavik.SaveSystem.UserData.DATATYPE.Option, (isBGM ? Quadavik.SaveSystem.UserData.OPTION.BGM : Quadavik.SaveSystem.UserData.OPTION.SE), dummy);
+      if (isBGM) volumeBGM = volume;
+      else volumeSE = volume;
+      save.SetData(Quadavik.SaveSystem.UserData.DATATYPE.Option, (isBGM ? Quadavik.SaveSystem.UserData.OPTION.BGM : Quadavik.SaveSystem.UserData.OPTION.SE), volume);
 
       // Only the music source gets its volume here; effects pick up volumeSE on their next play.
       myAudio.volume = volumeBGM;

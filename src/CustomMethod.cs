@@ -22,8 +22,7 @@ public static class CustomMethod
 
         for (int i = 0; i < from.Count; i++)
         {
-            T target = from[i];
-            to.Add(target);
+            to.Add(from[i]);
         }
     }
 

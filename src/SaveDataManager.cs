@@ -63,10 +63,10 @@ public class SaveDataManager
         return user.GetDataToValue<T>(key);
     }
 
-    public T GetDataToValue<T>(UserData.DATATYPE type, DIFFICULT mode, CONTAINERMODE con)
+    public T GetDataToValue<T>(UserData.DATATYPE type, DIFFICULT difficult, CONTAINERMODE con)
     {
         string key = string.Empty;
-        key = Quadavik.SaveSystem.Tool.Key(type, mode, con);
+        key = Quadavik.SaveSystem.Tool.Key(type, difficult, con);
         return user.GetDataToValue<T>(key);
     }
 

@@ -18,13 +18,13 @@ public class Util : MonoBehaviour {
     /// </summary>
     public static float MapToRange(float num, float initialRange, float finalRange)
     {
-        float @base;
+        float scaled;
 
-        @base = num;
-        @base /= initialRange;
-        @base = @base * finalRange;
+        scaled = num;
+        scaled /= initialRange;
+        scaled = scaled * finalRange;
 
-        return @base;
+        return scaled;
     }
 
 

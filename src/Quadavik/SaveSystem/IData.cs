@@ -125,8 +125,7 @@ namespace Quadavik.SaveSystem
 
         private string GetFullFilepath(string filename)
         {
-            string filePath = dataPath + filename + ".SAV";
-            return filePath;
+            return dataPath + filename + ".SAV";
         }
 
         object _lock;

@@ -92,15 +92,15 @@ namespace Quadavik.SaveSystem
             }
 
             //최고기록, 드랍갯수, ......
-            for (DIFFICULT top = DIFFICULT.EASY; top < DIFFICULT.HARDCORE; top++)
+            for (DIFFICULT diff = DIFFICULT.EASY; diff < DIFFICULT.HARDCORE; diff++)
             {
                 // The bounds are exclusive, so HARDCORE and the OTHER mode get no score, drop or
                 // unlock defaults.
                 for (CONTAINERMODE mode = CONTAINERMODE.BASIC; mode < CONTAINERMODE.OTHER; mode++)
                 {
-                    SetData(Tool.Key(DATATYPE.BestScore, top, mode), 0);
-                    SetData(Tool.Key(DATATYPE.DropCount, top, mode), 0);
-                    SetData(Tool.Key(DATATYPE.Unlock, top, mode), 1);
+                    SetData(Tool.Key(DATATYPE.BestScore, diff, mode), 0);
+                    SetData(Tool.Key(DATATYPE.DropCount, diff, mode), 0);
+                    SetData(Tool.Key(DATATYPE.Unlock, diff, mode), 1);
                 }
             }
             //container unlock
