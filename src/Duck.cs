@@ -26,10 +26,8 @@ public class Duck : MonoBehaviour
 
     private void OnCollisionEnter(Collision c)
     {
-        string n = c.gameObject.tag;
-
         // Any tag beginning with Ground triggers the landing.
-        if (n.StartsWith("Ground"))
+        if (c.gameObject.tag.StartsWith("Ground"))
         {
             GD.audio.PlaySE("snd_Bell", transform.position, 1f);
 

@@ -27,7 +27,7 @@ public class GameUIManager : UIManager
         None
     }
 
-    public Menu_Game menuGame { get { return resultMenus[0].GetComponent<Menu_Game>(); } }
+    public Menu_Game menuGame { get { return resultMenus[(int)MENU.Game].GetComponent<Menu_Game>(); } }
 
     MENU menu;
     float beforeTime;

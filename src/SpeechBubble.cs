@@ -33,8 +33,7 @@ public class SpeechBubble : MonoBehaviour
         iTween.ScaleTo(this.gameObject, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 0.5f, "easeType", iTween.EaseType.easeOutCirc));
 
         // Each line of dialog picks one of the two talk sounds with equal odds.
-        float rand = Random.value;
-        if (rand < 0.5f)
+        if (Random.value < 0.5f)
         {
             GD.audio.PlaySE("snd_SeagullTalk1");
         }

@@ -32,9 +32,7 @@ public class TeaserIntroContainer : MonoBehaviour {
 
         GameData.GetInstance.factory.PlayGameEffect(Effect.EXPLOSION, parent);
 
-        Vector3 parentPos = parent_pos;
-
-        Collider[] colls = Physics.OverlapSphere(parentPos, force_distance);
+        Collider[] colls = Physics.OverlapSphere(parent_pos, force_distance);
         foreach (Collider coll in colls)
         {
             // 트레일러 폭발 테스트 코드
@@ -57,7 +55,7 @@ public class TeaserIntroContainer : MonoBehaviour {
             {
                 // Clearing kinematic is needed for AddExplosionForce to take effect.
                 _rigid.isKinematic = false;
-                _rigid.AddExplosionForce(m_force, parentPos, force_distance, 3.0f);
+                _rigid.AddExplosionForce(m_force, parent_pos, force_distance, 3.0f);
             }
             coll.SendMessage("EnableDynamicDestruction", SendMessageOptions.DontRequireReceiver);
         }

@@ -69,8 +69,7 @@ public abstract class TutorialSystem : MonoBehaviour
         {
             if (Input.touchCount > 0)
             {
-                var getTouch = Input.GetTouch(0);
-                if (getTouch.phase == TouchPhase.Began)
+                if (Input.GetTouch(0).phase == TouchPhase.Began)
                 {
                     Next();
                 }

@@ -11,7 +11,7 @@ public class UVChecker : MonoBehaviour {
       for (int j = 0; j < uv.Length; j++) {
         // A mesh is flagged once, on its first UV outside 0–1; the break skips the remaining
         // vertices.
-        if (uv[j].x < 0.0f || (double) uv[j].x > 1.0 || ((double) uv[j].y < 0.0 || (double) uv[j].y > 1.0)) {
+        if (uv[j].x < 0.0f || uv[j].x > 1.0f || uv[j].y < 0.0f || uv[j].y > 1.0f) {
           _highlightRenderers.Add(mfs[i].GetComponent<MeshRenderer>());
           break;
         }

@@ -83,8 +83,8 @@ public class ZoneController : MonoBehaviour
         box.GetComponent<Rigidbody>().drag = 0;
         // Each box subscribes to both tower events; CreateNewTower and ReviveTower null these
         // delegates, so old boxes are unhooked.
-        this.TouchedBox += new DlTouchedBox(box.SetTouchState);
-        this.PhysicalOperation += new System.Action(box.FixedPhysics);
+        this.TouchedBox += box.SetTouchState;
+        this.PhysicalOperation += box.FixedPhysics;
     }
 
     private IAPCONTAINER GetIAP(ContainerType con, ContainerItemType item)
@@ -333,7 +333,7 @@ public class ZoneController : MonoBehaviour
     {
         bool isNext = true;
         // Each call consumes up to three saved slots as one floor.
-        ContainerInfo[] tempInfos = new ContainerInfo[3];
+        ContainerInfo[] tempInfos = new ContainerInfo[SystemValues.MAX_CONTAINER_LINE];
         ContainerInfo aliveInfo = new ContainerInfo();  
 
         int aliveCnt = 0;
