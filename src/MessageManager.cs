@@ -1,108 +1,38 @@
-using System;
 using UnityEngine;
+using System.Collections.Generic;
 
-/// <summary>
-/// Message carrying its sender, a name and a string value. MenuManager reads the value of
-/// SelectMenu messages as the button name.
-/// </summary>
-public class StandardMessage
+public class MessageManager : MonoBehaviour
 {
-	public GameObject MessageSource;
-	public string MessageName;
-	public string MessageValue;
-	public StandardMessage(GameObject s, string n, string v)
-	{
-		MessageSource = s;
-		MessageName = n;
-		MessageValue = v;
-	}
-}
 
-public class ListMessage : StandardMessage
-{
-	public ListMessage(GameObject s, string n, string v, int i, int l) : base(s, n, v)
+	static MessageManager manager;
+	public static MessageManager GetInstance { get { return manager; } }
+	List<Listener> listeners = new List<Listener> ();
+
+	void Awake ()
 	{
-		Index = i;
-		Length = l;
+		// The last instance to run Awake replaces any earlier one as the shared instance.
+		manager = this;
 	}
 
-	public int Index { set; get; }
-	public int Length { set; get; }
-
-}
-
-public class IntChangeMessage : StandardMessage
-{
-
-	public IntChangeMessage(GameObject s, string n, string v, int i) : base(s, n, v)
+	public void RegisterListener (Listener l)
 	{
-		ChangedInt = i;
+		listeners.Add (l);
 	}
-	public int ChangedInt { set; get; }
 
-}
-
-public class FloatChangeMessage : StandardMessage
-{
-
-	public FloatChangeMessage(GameObject s, string n, string v, float f) : base(s, n, v)
+	/// <summary>
+	/// Listeners with no forward object are skipped. A receiver that lacks the method is ignored.
+	/// </summary>
+	public void SendToListeners (StandardMessage m)
 	{
-		ChangedFloat = f;
-	}
-	public float ChangedFloat { set; get; }
-}
-
-/// <summary>
-/// Routes messages named ListenFor to the method named ForwardToMethod on ForwardToObject, resolved
-/// by name, so renaming the target method breaks delivery.
-/// </summary>
-public class Listener
-{
-	public string ListenFor;
-	public GameObject ForwardToObject;
-	public string ForwardToMethod;
-
-
-	public Listener(string lf, GameObject fo, string fm)
-	{
-		ListenFor = lf;
-		ForwardToObject = fo;
-		ForwardToMethod = fm;
-	}
-}
-
-
-
-public class MessageBehaviour : MonoBehaviour
-{
-	protected MessageManager Messenger;
-
-	public void Awake()
-	{
-        Messenger = GameData.GetInstance.messenger;
-
-        // With no messenger the behaviour disables itself and OnAwake never runs; Start is a Unity
-        // message and does not run on a disabled script.
-        if (Messenger == null)
+		List<Listener> grist = listeners.FindAll (delegate(Listener l) {
+			return l.ListenFor == m.MessageName;
+		});
+		foreach (Listener l in grist)
 		{
-			enabled = false;
-			return;
-        }
-        OnAwake();
-
-    }
-    public void Start()
-    {
-        OnStart();
-    }
-
-    protected virtual void OnAwake()
-    {
-
-    }
-    protected virtual void OnStart()
-    {
-
-    }
-
+			if (l.ForwardToObject != null)
+			{
+				l.ForwardToObject.BroadcastMessage (l.ForwardToMethod, m, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
 }
