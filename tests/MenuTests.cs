@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The menus' own jobs, each run from the start on made input (JOBS.md J4–J6, J9, J19–J30).</summary>
+    /// <summary>The menus' own jobs, each run from the start on made input.</summary>
     [Collection("In this process")]
     public class MenuTests
     {

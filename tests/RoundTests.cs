@@ -4,14 +4,12 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// A round (issue 7), from the start. With RANDOM_SEED=1 the EASY BASIC tower starts with
+    /// A round, from the start. With RANDOM_SEED=1 the EASY BASIC tower starts with
     /// Cargo_0 red (called first), then Cargo_1 blue, Item_2 blue item box, Cargo_3 green,
     /// Cargo_4 blue, Cargo_5 red, ...
     /// </summary>
     public class RoundTests
     {
-        /// <summary>Single play EASY BASIC on a new save: the tutorial offer is declined.</summary>
-
         [Fact]
         public void ADropOfTheCalledColourScoresOnTheHudAndANewColourIsCalled()
         {
