@@ -28,7 +28,7 @@ public class MainUIManager : UIManager
    public delegate void DlBooleanAction(bool isYes);
    #endregion
 
-   DlBooleanAction boolAction;
+   DlBooleanAction tutorialCallback;
    DlBooleanAction coinCallback;
    bool isRescan;
 
@@ -70,9 +70,9 @@ public class MainUIManager : UIManager
    public void OnButtonTutorial(bool isYes)
    {
       resultMenus[(int)MENU.TutorialPopup].SetActive(false);
-      // boolAction is whatever OnShowTutorial last stored; pressing this before any tutorial was
+      // tutorialCallback is whatever OnShowTutorial last stored; pressing this before any tutorial was
       // shown calls a null delegate.
-      boolAction(isYes);
+      tutorialCallback(isYes);
    }
 
    /// <summary>
@@ -148,7 +148,7 @@ public class MainUIManager : UIManager
    public void OnShowTutorial(DlBooleanAction callback)
    {
       resultMenus[(int)MENU.TutorialPopup].SetActive(true);
-      boolAction = callback;
+      tutorialCallback = callback;
    }
    /// <summary>
    /// 메인 UI를 보여줄지 안보여줄지에 대한 스위치

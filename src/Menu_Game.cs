@@ -87,10 +87,10 @@ public class Menu_Game : MenuController
         // Layout index: 2 for together play, otherwise the difficulty value, so only difficulties
         // 0 and 1 get their own layout without together play. obj_Modes needs at least three
         // entries.
-        int i = GD.isTogether ? 2 : (int)GD.difficult;
+        int layoutIndex = GD.isTogether ? 2 : (int)GD.difficult;
         for (int j = 0; j < 3; j++)
         {
-            obj_Modes[j].SetActive(j.Equals(i));
+            obj_Modes[j].SetActive(j.Equals(layoutIndex));
         }
 
         if (GD.isTogether) {

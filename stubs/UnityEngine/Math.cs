@@ -257,8 +257,8 @@ namespace UnityEngine
         public const float Deg2Rad = (float)(Math.PI / 180.0);
 
         // Math.Round rounds half to even, as Unity does.
-        public static int RoundToInt(float f) { return (int)Math.Round((double)f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor((double)f); }
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
+        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
