@@ -70,8 +70,8 @@ public class MainUIManager : UIManager
    public void OnButtonTutorial(bool isYes)
    {
       resultMenus[(int)MENU.TutorialPopup].SetActive(false);
-      // tutorialCallback is whatever OnShowTutorial last stored; pressing this before any tutorial was
-      // shown calls a null delegate.
+      // tutorialCallback is whatever OnShowTutorial last stored; pressing this before any tutorial
+      // was shown calls a null delegate.
       tutorialCallback(isYes);
    }
 
